@@ -110,7 +110,7 @@ public class CharacterSelectManager : MonoBehaviour {
 		backButton.onClick += BackButtonClicked;
 		storeButton.onClick += StoreButtonClicked;
 
-		SetStateTween(CharacterSelectState.transitionType);
+		SetStateTween((CharacterSelectState.TransitionType)CharacterSelectState.transitionType);
 
 		// Restores the hero chosen earlier. If the stored name is not in the list, the index stays
 		// 0.
@@ -354,7 +354,7 @@ public class CharacterSelectManager : MonoBehaviour {
 			SoundManager.instance.PlayButtonPressSound ();
 			destinyState = MenusSceneManager.State.TITLE_SCREEN;
 
-			TitleScreenState.transitionType = TitleScreenState.TransitionType.RIGHT_FADE;
+			TitleScreenState.transitionType = (int)CharacterSelectState.TransitionType.RIGHT_FADE;
 
 			SetStateTween (CharacterSelectState.TransitionType.LEFT_FADE);
 		}
@@ -370,7 +370,7 @@ public class CharacterSelectManager : MonoBehaviour {
 			MenusSceneManager.previousState = MenusSceneManager.State.CHARACTER_SELECT;
 			destinyState = MenusSceneManager.State.STORE_SCREEN;
 
-			StoreScreenState.transitionType = StoreScreenState.TransitionType.RIGHT;
+			StoreScreenState.transitionType = (int)CharacterSelectState.TransitionType.RIGHT;
 
 			SetStateTween (CharacterSelectState.TransitionType.LEFT);
 		}
@@ -387,10 +387,10 @@ public class CharacterSelectManager : MonoBehaviour {
 			if (!okCharacterButton.transform.parent.gameObject.activeSelf && 
 			    !okSkillButton.transform.parent.gameObject.activeSelf && !levelUpPanel.gameObject.activeSelf) {
 
-				if (MenusSceneManager.matchType == MenusSceneManager.MatchType.SINGLE_PLAY) {
+				if (MenusSceneManager.matchType == MatchManager.MatchType.ARCADE) {
 					destinyState = MenusSceneManager.State.ENEMY_SELECT;
 
-					EnemySelectState.transitionType = EnemySelectState.TransitionType.RIGHT;
+					EnemySelectState.transitionType = (int)CharacterSelectState.TransitionType.RIGHT;
 
 					SetStateTween (CharacterSelectState.TransitionType.LEFT);
 				

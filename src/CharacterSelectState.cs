@@ -13,6 +13,16 @@ public class CharacterSelectState : KState<MenusSceneManager.State>
 	public CharacterSelectUnlockManager characterUnlockManager;
 
 	public static int transitionType;
+
+	public enum TransitionType
+	{
+		NONE = 0,
+		LEFT = 1,
+		RIGHT = 2,
+		LEFT_FADE = 3,
+		RIGHT_FADE = 4,
+		FADE = 5
+	}
 	#endregion
 	#region Methods
 	public override void KInitialize()
@@ -46,7 +56,7 @@ public class CharacterSelectState : KState<MenusSceneManager.State>
 		// directly.
 		characterSelectManager.onSelectClicked += delegate(CharacterSelectManager obj)
 		{
-			if(MenusSceneManager.matchType == MenusSceneManager.MatchType.MISSION_SURVIVAL)
+			if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE)
 			{
 				KScene<MenusSceneManager.State>.instance.ChangeToState(MenusSceneManager.State.ENEMY_SELECT);
 			}

@@ -52,11 +52,11 @@ public class DragAreaManager : MonoBehaviour
 		{
 			// NORMAL with enemy 6 or above allows both axes. Enemies 1 to 5 allow horizontal only.
 			// ENDURANCE allows vertical only. NORMAL enemy 0 changes no axis.
-			if(MenusSceneManager.matchType == MatchManager.MatchType.NORMAL && MenusSceneManager.enemyIndex >= 6)
+			if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE && MenusSceneManager.enemyIndex >= 6)
 			{
 				_swipeType = gesture.swipe;
 			}
-			else if(MenusSceneManager.matchType == MatchManager.MatchType.NORMAL && 
+			else if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE && 
 			        MenusSceneManager.enemyIndex >= 1 && MenusSceneManager.enemyIndex <= 5)
 			{
 				if(gesture.swipe == EasyTouch.SwipeType.Left || gesture.swipe == EasyTouch.SwipeType.Right) 
@@ -87,7 +87,7 @@ public class DragAreaManager : MonoBehaviour
 				movePos = touchPos - _deltaPosition;
 			}
 		       
-			if(MenusSceneManager.matchType == MatchManager.MatchType.NORMAL && MenusSceneManager.enemyIndex >= 6)
+			if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE && MenusSceneManager.enemyIndex >= 6)
 			{
 				if(_swipeType == EasyTouch.SwipeType.Up || _swipeType == EasyTouch.SwipeType.Down)
 				{
@@ -105,7 +105,7 @@ public class DragAreaManager : MonoBehaviour
 					}
 				}
 			}
-			else if(MenusSceneManager.matchType == MatchManager.MatchType.NORMAL && 
+			else if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE && 
 			        MenusSceneManager.enemyIndex >= 1 && MenusSceneManager.enemyIndex <= 5)
 			{
 				if(_swipeType == EasyTouch.SwipeType.Right || _swipeType == EasyTouch.SwipeType.Left)
@@ -137,7 +137,7 @@ public class DragAreaManager : MonoBehaviour
 	{
 		// Swipe direction maps to side: Up 0, Right 1, Down 2, Left 3. Non-NORMAL matches report
 		// only vertical ends.
-		if(MenusSceneManager.matchType == MatchManager.MatchType.NORMAL)
+		if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE)
 		{	
 			if(_swipeType.ToString() == "Up")
 			{

@@ -22,7 +22,7 @@ public class GUIBackGround : MonoBehaviour
 
 	public void KInitialize()
 	{
-		if(MenusSceneManager.matchType == MatchManager.MatchType.NORMAL)
+		if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE)
 		{
 			SetSprite("BackgroundSprites/bg" + MenusSceneManager.stageIndex);
 		}

@@ -81,7 +81,7 @@ public class GUIEndGameFade : MonoBehaviour {
         else {
             // Every loss uses the white alpha pair; only the message text differs between campaign
             // and other match types.
-            if (MenusSceneManager.matchType == MatchManager.MatchType.CAMPAIGN) {
+            if (MenusSceneManager.matchType == MatchManager.MatchType.ARCADE) {
                 messageLabel.text = "Defeat!";
                 destinyAlpha = destinyAlphaWhite;
                 baseAlpha = baseAlphaWhite;

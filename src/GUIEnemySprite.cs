@@ -28,7 +28,7 @@ public class GUIEnemySprite : MonoBehaviour {
         // Cleared here so the next enable plays the entrance slide again.
         hadStarted = false;
 
-        if (MenusSceneManager.matchType == MatchManager.MatchType.CAMPAIGN) {
+        if (MenusSceneManager.matchType == MatchManager.MatchType.ARCADE) {
             SetSprite();
         }
     }

@@ -16,7 +16,7 @@ public class GUITutorialManager : MonoBehaviour
     //---------------------------------------------------------------------
     public void KInitialize()
     {
-        if(MenusSceneManager.matchType == MatchManager.MatchType.FIGHT && wasClosed==false){
+        if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE && wasClosed==false){
                 if (MenusSceneManager.enemyIndex == 1)
                 {
                     tutorialTexture.mainTexture = tutorial1;

@@ -141,7 +141,7 @@ public class LostMatchManager : MonoBehaviour {
 
 	private void SetHighScore()
 	{
-		if(MenusSceneManager.matchType == MatchManager.MatchType.FIGHT)
+		if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE)
 		{
 			if (this.score > EnemyInfo.instance.GetEnemyHighScore(MenusSceneManager.enemyIndex)) {
 				this.highScore = this.score;
@@ -193,7 +193,7 @@ public class LostMatchManager : MonoBehaviour {
 	private void SetLikeButton()
 	{
 
-		if(MenusSceneManager.matchType == MatchManager.MatchType.FIGHT && MenusSceneManager.enemyIndex == 1 && PlayerPrefs.HasKey("HAS_LIKED") == false)
+		if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE && MenusSceneManager.enemyIndex == 1 && PlayerPrefs.HasKey("HAS_LIKED") == false)
 		{
 			this.likeButton.gameObject.SetActive(true);
 		}else{
@@ -288,7 +288,7 @@ public class LostMatchManager : MonoBehaviour {
 		this.coinsLabel.text		= PlayerInfo.instance.GetPlayerInfo(PlayerInfo.PlayerInfoType.COINS).ToString("n0");
 		
 		this.revivePotsCount.text	= PlayerInfo.instance.GetPlayerInfo(PlayerInfo.PlayerInfoType.REVIVE_POTIONS_COUNT).ToString();
-		if(MenusSceneManager.matchType == MatchManager.MatchType.FIGHT)
+		if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE)
 		{
 			if(PlayerInfo.instance.GetPlayerInfo(PlayerInfo.PlayerInfoType.REVIVE_POTIONS_COUNT)>0)
 			{

@@ -4,7 +4,7 @@ public class MenusSceneManager : KScene<MenusSceneManager.State>
 {
 	public static State											previousState		= State.TITLE_SCREEN;
 	public static State											startState			= State.TITLE_SCREEN;
-	public static MatchManager.MatchType						matchType			= MatchManager.MatchType.FIGHT;
+	public static MatchManager.MatchType						matchType			= MatchManager.MatchType.ARCADE;
 	public static int											enemyIndex			= 6;
 	public static string										characterName		= "Avarin";
 	public static int											stageIndex			= 1;

@@ -504,7 +504,7 @@ public class StarsManager : MonoBehaviour {
     /// reaches the mode's limit, and it does not restart by itself after that.
     /// </summary>
     public void CreateStarAfter(float p_time) {
-        if (MenusSceneManager.matchType == MenusSceneManager.MatchType.ARCADE) {
+        if (MenusSceneManager.matchType == MatchManager.MatchType.ARCADE) {
             if (starsList.Count < GeneralBalancing.StarAmountInArcade) {
                 KTimer.WaitSeconds(p_time, () => {
                     CreateStar();

@@ -21,6 +21,8 @@ public class TitleScreenState : KState<MenusSceneManager.State>
 		
 		GamePrices.instance.KInitialize();
 		
+		AchievementsManager.instance.KInitialize();
+		
 		SoundManager.instance.KInitialize();
 		
 		CharInfo.instance.CheckAchievementReachLevel();

@@ -126,7 +126,7 @@ public class WonMatchManager : MonoBehaviour
 		
 		// The like reward is offered only in arcade mode against enemy index 1, and only until
 		// HAS_LIKED has been stored.
-		if(MenusSceneManager.matchType == MenusSceneManager.MatchType.ARCADE && MenusSceneManager.enemyIndex == 1 && !PlayerPrefs.HasKey("HAS_LIKED")){
+		if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE && MenusSceneManager.enemyIndex == 1 && !PlayerPrefs.HasKey("HAS_LIKED")){
 			likeButton.gameObject.SetActive(true);
 		}else{
 			likeButton.gameObject.SetActive(false);

@@ -1,0 +1,5 @@
+// Stand-in for Vungle's ad orientation setting.
+public enum VungleAdOrientation
+{
+	AutoRotate
+}
