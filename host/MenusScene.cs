@@ -72,7 +72,10 @@ public static class MenusScene
 		List<UISprite> patches = refs.gameObject.AddComponent<AchievementsReferences>().patches;
 		for (int i = 0; i < 12; i++)
 		{
-			patches.Add(Make.Add<UISprite>(((AchievementsManager.AchievementType)i).ToString(), refs, -300 + 200 * (i % 4), 150 - 150 * (i / 4)));
+			string type = ((AchievementsManager.AchievementType)i).ToString();
+			UISprite badge = Make.Add<UISprite>(type + "Badge", refs, -300 + 200 * (i % 4), 150 - 150 * (i / 4));
+			badge.spriteName = type;
+			patches.Add(Make.Add<UISprite>(type, badge.transform));
 			patches[i].spriteName = "patch";
 		}
 		achievements.achievementsScreenManager.achievementsScreenPrefab = Make.Prefab(refs.parent.gameObject);

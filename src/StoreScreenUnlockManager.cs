@@ -36,7 +36,6 @@ public class StoreScreenUnlockManager : MonoBehaviour
 	
 	public void KInitialize()
 	{
-		_selectedItemIndex	= (int)Purchase.Small_Star_Coin_Pack;
 		String publicKey = "YOUR_GOOGLE_PLAY_PUBLIC_KEY";
 		productIdentifiers = new string[] 
 		{
@@ -60,6 +59,7 @@ public class StoreScreenUnlockManager : MonoBehaviour
 	
 	public void KOnEnable()
 	{
+		_selectedItemIndex	= (int)Purchase.Small_Star_Coin_Pack;
 		Debug.Log("registrando delegate");
 		
 		GoogleIABManager.billingSupportedEvent += AndroidBillingSupportedEvent;
