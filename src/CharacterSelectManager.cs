@@ -119,6 +119,8 @@ public class CharacterSelectManager : MonoBehaviour {
 				_currentNameIndex = i;
 			}
 		}
+		_currentCharIndex = _currentNameIndex;
+		UpdateSelectButtonState();
 		
 		// Places the panel directly on the chosen hero. With an item size of 200 and index 2, the
 		// clip offset y is -400 and the local y is 400; the two always mirror each other.
