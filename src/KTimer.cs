@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Timers, advanced every frame by KTween's runner whatever state is current.
+/// Timers, advanced every frame by KTween's runner whatever state is current, until the scene ends.
 /// </summary>
 public class KTimer
 {
@@ -14,6 +14,11 @@ public class KTimer
 		KTimerNode node = new KTimerNode(p_seconds, p_action);
 		_nodes.Add(node);
 		return node;
+	}
+
+	public static void Clear()
+	{
+		_nodes.Clear();
 	}
 
 	public static void KUpdate(float p_deltaTime)

@@ -3,8 +3,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Tweens of vectors and colours. A runner kept across scene loads advances every tween and timer
-/// each frame by Time.deltaTime, whatever state is current.
+/// Tweens of vectors and colours. A runner in the scene advances every tween and timer each frame
+/// by Time.deltaTime, whatever state is current.
 /// </summary>
 public class KTween
 {
@@ -38,12 +38,18 @@ public class KTween
 		if (_runner == null)
 		{
 			_runner = new GameObject("KTweenRunner", typeof(Runner));
-			UnityEngine.Object.DontDestroyOnLoad(_runner);
 		}
 	}
 
+	/// <summary>The runner belongs to the scene: loading another ends the scene's tweens and timers.</summary>
 	class Runner : MonoBehaviour
 	{
+		void OnDestroy()
+		{
+			_nodules.Clear();
+			KTimer.Clear();
+		}
+
 		void Update()
 		{
 			foreach (KTweenNodule nodule in _nodules.ToArray())

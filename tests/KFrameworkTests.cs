@@ -108,14 +108,18 @@ public class KFrameworkTests
 	}
 
 	[Fact]
-	public void ASingletonLivesWithinItsSceneAndIsMadeAnewAfterALoad()
+	public void ASingletonLivesWithinItsSceneAndIsMadeAnewAfterALoad_TimersEndWithTheScene()
 	{
 		Runtime.levelBuilder = level => { };
+		int fired = 0;
+		KTimer.WaitSeconds(0.1f, () => fired++);
 		PlayerInfo info = PlayerInfo.instance;
 		Assert.Same(info, PlayerInfo.instance);
 		Application.LoadLevel(0);
 		Frames(1);
 		Assert.True(info == null);
 		Assert.NotSame(info, PlayerInfo.instance);
+		Frames(5);
+		Assert.Equal(0, fired);
 	}
 }
