@@ -29,8 +29,8 @@ public class StarPatternManager : MonoBehaviour {
     public event Action<StarPatternManager, int, int> onInGameMassageCall;
 
     /// <summary>
-    /// Static copy of baseTransform's position, refreshed on every add and every frame so other
-    /// code can read it without a reference.
+    /// Static copy of baseTransform's position, refreshed on every add and every frame. Nothing
+    /// reads it: drags anchor on the dragged pattern's own base, Pattern.__gamb.
     /// </summary>
     public static Vector3 __gamb;
 
