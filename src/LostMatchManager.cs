@@ -49,6 +49,7 @@ public class LostMatchManager : MonoBehaviour {
 		this.expEarned			= 0;
 		this.coinsEarned		= 0;
 		this.selectedPack		= 1;
+		StartCustomButtons ();
 	}
 
 	public void KOnDisable()
@@ -62,9 +63,6 @@ public class LostMatchManager : MonoBehaviour {
 		
 		lostMatchPanel.gameObject.SetActive (false);
 		revivePotionBuyPanel.gameObject.SetActive (false);
-		
-		this.likeButton.onClick						-= LikeButtonClicked;
-		this.watchVideoButton.onClick				-= WatchVideoButtonClicked;
 	}
 	
 	public void KOnEnable()
@@ -124,7 +122,6 @@ public class LostMatchManager : MonoBehaviour {
 		SetLikeButton ();
 		CheckAskForReview ();
 		SetLabels ();
-		StartCustomButtons ();
 	}
 	private void OnDestroy()
 	{

@@ -84,12 +84,12 @@ public class WonMatchManager : MonoBehaviour
 		}
 		highScore = EnemyInfo.instance.GetEnemyHighScore(MenusSceneManager.enemyIndex);
 		
-		// Triple takes precedence over double when both flags are set. Once its start time has
-		// passed, the award falls back to the base value and the flag of the other boost is
-		// cleared.
+		// Triple takes precedence over double when both flags are set. Once its end time (stored as
+		// *_START_TIME by SetBonusExp) has passed, the award falls back to the base value and the
+		// expired boost's own flag is cleared.
 		if(PlayerPrefs.GetInt(PlayerInfo.PlayerInfoType.IS_TRIPLE_EXP_ACTIVE.ToString()) == 1){
 			if(System.DateTime.Now > System.DateTime.Parse(PlayerInfo.instance.GetPlayerInfoS(PlayerInfo.PlayerInfoType.TRIPLE_EXP_START_TIME))){
-				PlayerPrefs.SetInt(PlayerInfo.PlayerInfoType.IS_DOUBLE_EXP_ACTIVE.ToString(), 0);
+				PlayerPrefs.SetInt(PlayerInfo.PlayerInfoType.IS_TRIPLE_EXP_ACTIVE.ToString(), 0);
 				expEarned = EnemyInfo.instance.GetEnemyExpAward(MenusSceneManager.enemyIndex);
 			}else{
 				expEarned = EnemyInfo.instance.GetEnemyExpAward(MenusSceneManager.enemyIndex) * 3;
@@ -97,7 +97,7 @@ public class WonMatchManager : MonoBehaviour
 		}else{
 			if(PlayerPrefs.GetInt(PlayerInfo.PlayerInfoType.IS_DOUBLE_EXP_ACTIVE.ToString()) == 1){
 				if(System.DateTime.Now > System.DateTime.Parse(PlayerInfo.instance.GetPlayerInfoS(PlayerInfo.PlayerInfoType.DOUBLE_EXP_START_TIME))){
-					PlayerPrefs.SetInt(PlayerInfo.PlayerInfoType.IS_TRIPLE_EXP_ACTIVE.ToString(), 0);
+					PlayerPrefs.SetInt(PlayerInfo.PlayerInfoType.IS_DOUBLE_EXP_ACTIVE.ToString(), 0);
 					expEarned = EnemyInfo.instance.GetEnemyExpAward(MenusSceneManager.enemyIndex);
 				}else{
 					expEarned = EnemyInfo.instance.GetEnemyExpAward(MenusSceneManager.enemyIndex) * 2;
