@@ -42,18 +42,24 @@ public class Session
 		{
 			return Screen();
 		}
+		int count = words[0] == "click" || words[0] == "wait" ? 1 : words[0] == "tap" ? 2 : words[0] == "drag" ? 4 : 0;
+		if (words.Length - 1 < count)
+		{
+			return "missing arguments in: " + line + "\n";
+		}
+		if (words[0] != "click" && words.Skip(1).Take(count).Any(w => !float.TryParse(w, NumberStyles.Float, CultureInfo.InvariantCulture, out _)))
+		{
+			return "bad numbers in: " + line + "\n";
+		}
 		string problem = null;
 		try
 		{
 			problem = Do(words);
 		}
-		catch (FormatException)
+		catch (Exception e)
 		{
-			problem = "bad numbers in: " + line;
-		}
-		catch (IndexOutOfRangeException)
-		{
-			problem = "missing arguments in: " + line;
+			// The game's own code threw outside a message, in a touch handler say: Unity logs it and goes on.
+			Runtime.errors.Add(e.ToString());
 		}
 		return problem != null ? problem + "\n" : Screen();
 	}
@@ -199,12 +205,12 @@ public class Session
 			UITexture texture = go.GetComponent<UITexture>();
 			if (texture != null && texture.enabled && texture.color.a > 0.01f && texture.mainTexture != null)
 			{
-				pictures.Add(go.name + "=" + texture.mainTexture.name);
+				pictures.Add(go.name + "=" + texture.mainTexture.name + At(go.transform));
 			}
 			UISprite sprite = go.GetComponent<UISprite>();
 			if (sprite != null && !isButton && sprite.enabled && sprite.color.a > 0.01f && !string.IsNullOrEmpty(sprite.spriteName))
 			{
-				pictures.Add(go.name + "=" + sprite.spriteName);
+				pictures.Add(go.name + "=" + sprite.spriteName + At(go.transform));
 			}
 			SpriteRenderer renderer = go.GetComponent<SpriteRenderer>();
 			if (renderer != null && renderer.sprite != null && renderer.color.a > 0.01f)

@@ -83,8 +83,11 @@ public class CharacterSelectTests
 		Assert.Equal(5, p.Pref("AvarinDAMAGE_SKILL"));
 		Assert.Equal(3, p.Pref("AvarinHEALTH_SKILL"));
 		Assert.Equal(3, p.Pref("AvarinLUCK_SKILL"));
-		Assert.Contains("Bagde=weaponBadge | Bagde=outfitBadge | Bagde=acessoryBadge", p.screen);
-		Assert.Contains("Acessory=PlayerSprites/Avarin-Acessory | Outfit=PlayerSprites/Avarin-Outfit | Weapon1=PlayerSprites/Avarin-Weapon1 | Weapon2=PlayerSprites/Avarin-Weapon2", p.screen);
+		foreach (string picture in new[] { "Bagde=weaponBadge", "Bagde=outfitBadge", "Bagde=acessoryBadge", "Acessory=PlayerSprites/Avarin-Acessory",
+		                                   "Outfit=PlayerSprites/Avarin-Outfit", "Weapon1=PlayerSprites/Avarin-Weapon1", "Weapon2=PlayerSprites/Avarin-Weapon2" })
+		{
+			Assert.Contains(picture, p.screen);
+		}
 	}
 
 	[Fact]
