@@ -36,6 +36,14 @@ public static class Build
 		return collider;
 	}
 
+	/// <summary>A modal panel's full-screen collider: NGUI then gives no touch to what is not on the panel.</summary>
+	public static void Blocker(Transform panel)
+	{
+		GameObject go = Go("Blocker", panel);
+		go.layer = 5;
+		Tappable(go, 960, 640);
+	}
+
 	/// <summary>
 	/// Gives every public widget, button, object or transform field of c that is still empty a
 	/// child of parent named after the field.

@@ -299,6 +299,7 @@ public static class GameScene
 		tutorial.tutorialOkButton = B.Button("tutorialOkButton", tutorial.tutorialPanel.transform, 0, -200);
 		tutorial.tutorial1 = new Texture2D { name = "tutorial1" };
 		tutorial.tutorial2 = new Texture2D { name = "tutorial2" };
+		B.Blocker(tutorial.tutorialPanel.transform);
 		tutorial.tutorialPanel.SetActive(false);
 		return gui;
 	}
@@ -309,6 +310,7 @@ public static class GameScene
 		WonMatchManager won = p_won.wonManager = Part<WonMatchManager>(p_ui);
 		won.wonMatchPanel = B.Add<UIPanel>("wonMatchPanel", p_ui);
 		B.Fill(won, won.wonMatchPanel.transform);
+		B.Blocker(won.wonMatchPanel.transform);
 		won.wonMatchPanel.gameObject.SetActive(false);
 
 		LostMatchManager lost = p_lost.lostManager = Part<LostMatchManager>(p_ui);
@@ -327,6 +329,7 @@ public static class GameScene
 		lost.enduranceLongestRunTimeLabel = B.Add<UILabel>("enduranceLongestRunTimeLabel", runTime);
 		lost.revivePotDescriptionLabels.Add(B.Add<UILabel>("revivePotDescription", panel));
 		B.Fill(lost, panel);
+		B.Blocker(panel);
 		lost.revivePotionBuyPanel.gameObject.SetActive(false);
 		lost.enduranceHintSprite.gameObject.SetActive(false);
 		lost.lostMatchPanel.gameObject.SetActive(false);
@@ -337,6 +340,7 @@ public static class GameScene
 		pause.okButton = B.Button("okButton", pause.confirmPanel.transform);
 		pause.noButton = B.Button("noButton", pause.confirmPanel.transform);
 		B.Fill(pause, pause.pausePanel.transform);
+		B.Blocker(pause.pausePanel.transform);
 		pause.confirmPanel.SetActive(false);
 		pause.pausePanel.gameObject.SetActive(false);
 	}

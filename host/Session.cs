@@ -69,7 +69,7 @@ public class Session
 		switch (w[0])
 		{
 			case "click":
-				GameObject button = OnScreen().FirstOrDefault(go => go.name == w[1] && go.GetComponent<CustomButton>() != null);
+				GameObject button = OnScreen().FirstOrDefault(go => go.name == w[1] && go.GetComponent<CustomButton>() != null && !Covered(go));
 				if (button == null)
 				{
 					return "no button " + w[1] + " on the screen";
@@ -83,7 +83,7 @@ public class Session
 				Frames(1);
 				GameObject picked = EasyTouch.Pick(p, true);
 				EasyTouch.TouchUp(p);
-				if (picked != null)
+				if (picked != null && !Covered(picked))
 				{
 					picked.SendMessage("OnClick");
 				}
@@ -171,6 +171,24 @@ public class Session
 		return Runtime.objects.Where(go => go.activeInHierarchy && Inside(ScreenPoint(go.transform))).ToList();
 	}
 
+	/// <summary>NGUI gives a touch to the topmost widget: a shown modal panel's blocker covers what is not on that panel.</summary>
+	static bool Covered(GameObject go)
+	{
+		return Runtime.objects.Any(b => b.name == "Blocker" && b.activeInHierarchy && !Under(go.transform, b.transform.parent));
+	}
+
+	static bool Under(Transform t, Transform root)
+	{
+		for (; t != null; t = t.parent)
+		{
+			if (t == root)
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
 	static string At(Component c)
 	{
 		Vector3 p = ScreenPoint(c);
@@ -198,7 +216,7 @@ public class Session
 				labels.Add(go.name + ": \"" + label.text.Replace("\n", " ") + "\"");
 			}
 			bool isButton = go.GetComponent<CustomButton>() != null;
-			if (isButton)
+			if (isButton && !Covered(go))
 			{
 				buttons.Add(go.name + At(go.transform));
 			}
@@ -218,7 +236,7 @@ public class Session
 				pictures.Add(go.name + "=" + renderer.sprite.name + At(go.transform));
 			}
 			Collider collider = go.GetComponent<Collider>();
-			if (collider != null && collider.enabled && !isButton)
+			if (collider != null && collider.enabled && !isButton && go.name != "Blocker")
 			{
 				tappable.Add(go.name + At(go.transform));
 			}

@@ -71,6 +71,7 @@ public class ResultScreensTests
 	{
 		Player p = Start("ARCADE", 2, q => q.SetPref("REVIVE_POTIONS_COUNT", 1));
 		Shows(p.Do("wait 45"), "[game: LOST_MATCH_STATE]", "titleLabel: \"Defeat\"", "revivePotsCount: \"1\"", "| useButton");
+		Assert.StartsWith("no button pauseButton", p.Do("click pauseButton"));
 		// Opponent 2 hits for 3 every 10 s: full health (10) lasts three more hits.
 		Shows(p.Do("click useButton", "wait 35"), "[game: GAME_STATE]");
 		Assert.Equal(0, p.Pref("REVIVE_POTIONS_COUNT"));
@@ -113,6 +114,7 @@ public class ResultScreensTests
 	public void LikeOpensThePageAndPays1500Once()
 	{
 		Player p = Start("ARCADE", 1);
+		p.Do("click tutorialOkButton");
 		Shows(End(p, "LOST_MATCH_STATE"), "likeButton");
 		int coins = p.Pref("COINS");
 		string s = p.Do("click likeButton");
