@@ -96,11 +96,6 @@ namespace UnityEngine
 			return found;
 		}
 
-		public Transform Find(string name)
-		{
-			return FindChild(name);
-		}
-
 		public void Rotate(Vector3 axis, float angle)
 		{
 			localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
