@@ -91,7 +91,7 @@ public static class MenuScreens
 		r.okButton = Build.Button("okButton", r.unlockStagePanel.transform, -90);
 		r.noButton = Build.Button("noButton", r.unlockStagePanel.transform, 90);
 		r.unlockStagePanel.gameObject.SetActive(false);
-		r.wrap = Build.Add<UIWrapContent>("wrap", refs);
+		r.wrap = r.panel.gameObject.AddComponent<UIWrapContent>();
 		r.wrap.itemSize = 400;
 		r.coinsLabel = Build.Add<UILabel>("coinsLabel", refs, -150, 290);
 		r.revivePotsLabel = Build.Add<UILabel>("revivePotsLabel", refs, 150, 290);
@@ -121,7 +121,7 @@ public static class MenuScreens
 			r.storeBuyablesButtons.Add(item);
 			r.storeBuyables.Add(item.gameObject.AddComponent<StoreBuyableItem>());
 		}
-		r.wrap = Build.Add<UIWrapContent>("wrap", refs);
+		r.wrap = r.panel.gameObject.AddComponent<UIWrapContent>();
 		r.wrap.itemSize = 200;
 		r.buyButton = Build.Button("buyButton", refs, 0, -200);
 		r.itemDescriptionLabel = Build.Add<UILabel>("itemDescriptionLabel", refs, 0, -70);

@@ -26,8 +26,8 @@ public static class MenusScene
 			{ "storeButtonOnTransform", Make.Go("StoreButtonOn", ui, 400, 260).transform },
 			{ "storeButtonOffTransform", Make.Go("StoreButtonOff", ui, 400, 420).transform }
 		};
-		_common["backButton"] = _common["backUIButton"] = Make.Button("backButton", ui, -400, 420);
-		_common["storeButton"] = _common["storeUIButton"] = Make.Button("storeButton", ui, 400, 420);
+		_common["backButton"] = _common["backUIButton"] = Make.Button("backButton", ui, -400, 260);
+		_common["storeButton"] = _common["storeUIButton"] = Make.Button("storeButton", ui, 400, 260);
 
 		MenusSceneManager scene = Make.Add<MenusSceneManager>("MenusSceneManager");
 		TitleScreenState title = AddState<TitleScreenState>(scene);

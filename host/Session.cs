@@ -216,16 +216,17 @@ public class Session
 				labels.Add(go.name + ": \"" + label.text.Replace("\n", " ") + "\"");
 			}
 			bool isButton = go.GetComponent<CustomButton>() != null;
+			UISprite sprite = go.GetComponent<UISprite>();
 			if (isButton && !Covered(go))
 			{
-				buttons.Add(go.name + At(go.transform));
+				bool drawn = sprite != null && !string.IsNullOrEmpty(sprite.spriteName) && sprite.spriteName != go.name;
+				buttons.Add(go.name + (drawn ? "=" + sprite.spriteName : "") + At(go.transform));
 			}
 			UITexture texture = go.GetComponent<UITexture>();
 			if (texture != null && texture.enabled && texture.color.a > 0.01f && texture.mainTexture != null)
 			{
 				pictures.Add(go.name + "=" + texture.mainTexture.name + At(go.transform));
 			}
-			UISprite sprite = go.GetComponent<UISprite>();
 			if (sprite != null && !isButton && sprite.enabled && sprite.color.a > 0.01f && !string.IsNullOrEmpty(sprite.spriteName))
 			{
 				pictures.Add(go.name + "=" + sprite.spriteName + At(go.transform));

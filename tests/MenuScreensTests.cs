@@ -102,9 +102,9 @@ public class MenuScreensTests
 		Player p = new Player();
 		p.Do("click storeButton", "wait 1");
 		Assert.Contains("itemPriceLabel: \"$ 0.99\"", p.screen);
-		Assert.Contains("03_StarPackLarge (480,380)", p.Do("tap 880 380", "wait 1"));
+		Assert.Contains("03_StarPackLarge=storeLargeCoins (480,380)", p.Do("tap 880 380", "wait 1"));
 		Assert.Contains("itemPriceLabel: \"$ 4.99\"", p.screen);
-		Assert.Contains("06_XPBoost (480,380)", p.Do("drag 700 200 250 200", "wait 2"));
+		Assert.Contains("06_XPBoost=store2xp7days (480,380)", p.Do("drag 700 200 250 200", "wait 2"));
 		Assert.Contains("itemDescriptionLabel: \"Use these to level up your character much faster\" | itemPriceLabel: \"$ 2.99\"", p.screen);
 		Assert.Contains("billing: purchase double_xp_7_days (not paid)", p.Do("click buyButton"));
 		Assert.Equal(0, p.Pref("IS_DOUBLE_EXP_ACTIVE"));

@@ -67,6 +67,16 @@ public class ResultScreensTests
 	}
 
 	[Fact]
+	public void AfterAWonMatchCharacterSelectReachesTheStoreAndTheTitle()
+	{
+		Player p = Start("ARCADE", 2);
+		End(p, "WON_MATCH_STATE");
+		Shows(p.Do("click continueButton", "wait 1"), "[menus: CHARACTER_SELECT]");
+		Shows(p.Do("click levelUpOkButton", "click storeButton", "wait 1"), "[menus: STORE_SCREEN]");
+		Shows(p.Do("click backButton", "wait 1", "click backButton", "wait 1"), "[menus: TITLE_SCREEN]");
+	}
+
+	[Fact]
 	public void LostArcadeRevivesWithFullHealthOrSellsPotionsAndRestarts()
 	{
 		Player p = Start("ARCADE", 2, q => q.SetPref("REVIVE_POTIONS_COUNT", 1));

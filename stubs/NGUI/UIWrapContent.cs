@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIWrapContent: keeps the item size the game reads and, as NGUI does while its
-// panel (the parent) scrolls, moves each child by whole rounds (child count x itemSize) along the
-// scroll view's axis so that it stays within half a round of the panel's clip centre.
+// panel (on its own object or the parent) scrolls, moves each child by whole rounds (child count x
+// itemSize) along the scroll view's axis so that it stays within half a round of the panel's clip centre.
 using UnityEngine;
 
 public class UIWrapContent : MonoBehaviour
@@ -9,7 +9,7 @@ public class UIWrapContent : MonoBehaviour
 
 	void Update()
 	{
-		UIPanel panel = transform.parent != null ? transform.parent.GetComponent<UIPanel>() : null;
+		UIPanel panel = GetComponent<UIPanel>() ?? (transform.parent != null ? transform.parent.GetComponent<UIPanel>() : null);
 		if (panel == null || transform.childCount == 0)
 		{
 			return;
@@ -17,7 +17,7 @@ public class UIWrapContent : MonoBehaviour
 		UIScrollView view = panel.GetComponent<UIScrollView>();
 		bool vertical = view != null && view.movement == UIScrollView.Movement.Vertical;
 		float round = itemSize * transform.childCount;
-		Vector2 centre = panel.clipOffset - (Vector2)transform.localPosition;
+		Vector2 centre = panel.clipOffset - (panel.transform == transform ? Vector2.zero : (Vector2)transform.localPosition);
 		for (int i = 0; i < transform.childCount; i++)
 		{
 			Transform child = transform.GetChild(i);
