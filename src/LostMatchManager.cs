@@ -125,11 +125,16 @@ public class LostMatchManager : MonoBehaviour {
 	}
 	private void OnDestroy()
 	{
+		VungleAndroidManager.onAdStartEvent			-= vungleSDKwillShowAdEvent;
+		VungleAndroidManager.onAdEndEvent			-= vungleAndroidAdEnd;
+		VungleAndroidManager.onVideoViewEvent		-= vungleAndroidDismissedVideo;
+		GoogleIABManager.purchaseSucceededEvent		-= AndroidPurchaseSucceededEvent;
+		GoogleIABManager.purchaseFailedEvent		-= AndroidPurchaseFailedEvent;
 	}
 
 	private void CheckHighScore()
 	{
-		if(this.score > PlayerInfo.instance.GetPlayerInfo(PlayerInfo.PlayerInfoType.ENDURANCE_HIGHSCORE))
+		if(MenusSceneManager.matchType == MatchManager.MatchType.ENDURANCE && this.score > PlayerInfo.instance.GetPlayerInfo(PlayerInfo.PlayerInfoType.ENDURANCE_HIGHSCORE))
 		{
 			Debug.Log ("HIGH SCORE!!");
 			PlayerInfo.instance.SetPlayerInfo(PlayerInfo.PlayerInfoType.ENDURANCE_HIGHSCORE,this.score);

@@ -69,8 +69,9 @@ public class WonMatchManager : MonoBehaviour
 	{
 		PlayerInfo.instance.CheckGreatestShapeSize();
 		
-		// Each subscription here is matched by an unsubscription in KOnDisable. Without it,
-		// repeated visits would stack handlers and pay ad rewards more than once.
+		// Each subscription here is matched by an unsubscription in KOnDisable and, as a level load
+		// calls no KOnDisable, in OnDestroy. Without it, repeated visits would stack handlers and pay
+		// ad rewards more than once.
 		VungleAndroidManager.onAdStartEvent += vungleSDKwillShowAdEvent;
 		
 		VungleAndroidManager.onAdEndEvent += vungleAndroidAdEnd;
@@ -174,7 +175,9 @@ public class WonMatchManager : MonoBehaviour
 	}
 	
 	void OnDestroy(){
-		
+		VungleAndroidManager.onAdStartEvent -= vungleSDKwillShowAdEvent;
+		VungleAndroidManager.onAdEndEvent -= vungleAndroidAdEnd;
+		VungleAndroidManager.onVideoViewEvent -= vungleAndroidDismissedVideo;
 	}
 
 	void vungleSDKwillShowAdEvent(){

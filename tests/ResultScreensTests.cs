@@ -216,6 +216,33 @@ public class ResultScreensTests
 	}
 
 	[Fact]
+	public void ALaterResultScreensWatchVideoPaysTheLaddersNextStepOnce()
+	{
+		Player p = Start("ARCADE", 2);
+		int step = 0;
+		foreach ((string state, int reward) in new[] { ("WON_MATCH_STATE", 500), ("WON_MATCH_STATE", 300), ("LOST_MATCH_STATE", 100), ("LOST_MATCH_STATE", 100) })
+		{
+			End(p, state);
+			int coins = p.Pref("COINS");
+			Assert.DoesNotContain("errors", p.Do("click watchVideoButton"));
+			Assert.Equal(coins + reward, p.Pref("COINS"));
+			Assert.Equal(Math.Min(step++, 2), p.Pref("HAS_WATCHED_VIDEO"));
+			// As the result screens' Restart does: a new game scene.
+			p.Call("UnityEngine.Application", "LoadLevel", 1);
+			p.Do("wait 0.1");
+		}
+	}
+
+	[Fact]
+	public void AnArcadeDefeatLeavesTheEnduranceRecordAlone()
+	{
+		Player p = Start("ARCADE", 2, q => q.SetPref("ENDURANCE_HIGHSCORE", 100));
+		p.Set("GameSceneManager", "score", 5000);
+		End(p, "LOST_MATCH_STATE");
+		Assert.Equal(100, p.Pref("ENDURANCE_HIGHSCORE"));
+	}
+
+	[Fact]
 	public void EverySecondDefeatShowsTheEnduranceHintFirstAndEachClickActsOnce()
 	{
 		Player p = Start("ARCADE", 2, q => q.SetPref("REVIVE_POTIONS_COUNT", 4));
