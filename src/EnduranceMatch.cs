@@ -63,13 +63,7 @@ public class EnduranceMatch : Match
 
 	float CalcTime(MatchManager.BonusStruct p_bonusStruct, float p_size)
 	{
-		if(p_bonusStruct.BonusTime > 0)
-		{
-			// Any time bonus returns a flat 1000 instead of a scaled value.
-			return 1000.0f;
-		}
-
-		// Size 4 without bonus gives (8 + 0) * 2 = 16.
+		// Size 4 without bonus gives (8 + 0) * 2 = 16; size 3 with one time bonus (6 + 2) * 2 = 16.
 		return (((p_size * 2) + (p_bonusStruct.BonusTime * 2)) * 2);
 	}
 

@@ -24,11 +24,12 @@ public class GUIEnemyHealthBarManager : MonoBehaviour {
 
         var pos = Vector3.Lerp(enemyHealthBarEmpty.position, enemyHealthBarFull.position, _lerpParameter);
 
-        _lerpTween = KTween.Vector3To(enemyHealthBar.transform.position, pos, tweenDuration, KTweenEase.LINEAR, (p_vec) => {
-            // The bar object can be destroyed mid-tween, so the tween stops itself rather than
-            // touching a missing object.
+        KTweenNodule tween = null;
+        _lerpTween = tween = KTween.Vector3To(enemyHealthBar.transform.position, pos, tweenDuration, KTweenEase.LINEAR, (p_vec) => {
+            // The bar object can be destroyed mid-tween, so the tween stops itself, not a newer
+            // one, rather than touching a missing object.
             if (enemyHealthBar == null) {
-                _lerpTween.Stop();
+                tween.Stop();
                 _lerpTween = null;
                 return;
             }
@@ -39,10 +40,15 @@ public class GUIEnemyHealthBarManager : MonoBehaviour {
         // A short 0.1 second correction runs to the latest fraction, since a newer call may have
         // changed it during the tween.
         _lerpTween.onFinished += delegate() {
+            if (enemyHealthBar == null) {
+                return;
+            }
             var newPos = Vector3.Lerp(enemyHealthBarEmpty.position, enemyHealthBarFull.position, _lerpParameter);
 
             _lerpTween = KTween.Vector3To(enemyHealthBar.transform.position, newPos, 0.1f, KTweenEase.LINEAR, (p_vec) => {
-                enemyHealthBar.transform.position = p_vec;
+                if (enemyHealthBar != null) {
+                    enemyHealthBar.transform.position = p_vec;
+                }
             });
         };
     }

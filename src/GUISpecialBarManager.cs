@@ -33,18 +33,18 @@ public class GUISpecialBarManager : MonoBehaviour
 		
 		// Each call starts a new tween from the bar's current position without stopping the
 		// previous one.
-		_lerpTween = KTween.Vector3To(	specialBar.transform.position,
+		KTweenNodule tween = null;
+		_lerpTween = tween = KTween.Vector3To(	specialBar.transform.position,
 										v,
 										tweenDuration,
 										KTweenEase.LINEAR,
 										delegate(Vector3 p_vec) 
 										{
-											// Stops the tween if the bar was destroyed, for
-											// example on a scene change, so it does not write to a
-											// missing object.
+											// Stops this tween, not a newer one, if the bar was
+											// destroyed, so it does not write to a missing object.
 											if(specialBar == null)
 											{
-												_lerpTween.Stop();
+												tween.Stop();
 												_lerpTween = null;
 												return;
 											}

@@ -74,7 +74,7 @@ public class InGameMassage : MonoBehaviour
 					{
 						// Stops if the message was destroyed during the wait, so no tween touches
 						// a missing texture.
-						if(type1TopTexture == null || type2Texture == null)
+						if(type1TopTexture == null || type1BottomTexture == null)
 						{
 							moveTimer.Stop();
 							moveTimer = null;
@@ -123,9 +123,7 @@ public class InGameMassage : MonoBehaviour
 				alphaTimer = KTimer.WaitSeconds(	alphaTimerDuration,
 					delegate() 
 					{ 
-						// The fade-out reuses alphaTween1Duration; alphaTween2Duration is not read
-						// here.
-						alphaTween = KTween.ColorTo(	midColor, endColor, alphaTween1Duration, KTweenEase.CUBIC_IN, 
+						alphaTween = KTween.ColorTo(	midColor, endColor, alphaTween2Duration, KTweenEase.CUBIC_IN, 
 							delegate(Color p_color)
 							{ type2Texture.color = p_color; }
 							); 

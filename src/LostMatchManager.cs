@@ -333,7 +333,7 @@ public class LostMatchManager : MonoBehaviour {
 				{
 					tempExp										+= expEarned;
 					
-					while(tempExp >= CharInfo.instance.GetExpToLevelUp(tempLevel))
+					while(tempLevel < 30 && tempExp >= CharInfo.instance.GetExpToLevelUp(tempLevel))
 					{
 						MenusSceneManager.willShowLevelUpMassage = true;
 						tempExp				-= CharInfo.instance.GetExpToLevelUp(tempLevel);
@@ -370,7 +370,7 @@ public class LostMatchManager : MonoBehaviour {
 				{
 					tempExp														+= expEarned;
 					
-					while(tempExp >= CharInfo.instance.GetExpToLevelUp(tempLevel))
+					while(tempLevel < 30 && tempExp >= CharInfo.instance.GetExpToLevelUp(tempLevel))
 					{
 						MenusSceneManager.willShowLevelUpMassage = true;
 						tempExp				-= CharInfo.instance.GetExpToLevelUp(tempLevel);

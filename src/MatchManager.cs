@@ -365,7 +365,7 @@ public class MatchManager : MonoBehaviour
 				_points += p_param;
 			
 			if(MenusSceneManager.matchType == MatchType.ENDURANCE && onDamageDealt != null)
-				onDamageDealt(this, false, 3, p_param * _comboMultiplier);
+				onDamageDealt(this, false, 3, p_param >= 0 ? p_param * _comboMultiplier : p_param);
 			if(onChangePoints != null)
 				onChangePoints(this, _points);
 		});

@@ -235,12 +235,13 @@ public class Pattern : MonoBehaviour
 			//
 		}));
 		_sendPatternToDestinationTween.onFinished += (() => {
-			// The tween's end clears the list and puts the base back at the origin for the next
-			// shape.
+			// The tween's end clears the list and puts the base back at the origin, with the
+			// left-screen flag cleared, for the next shape.
 			ClearStarsList(_direction);
 			//
 			//Reset Position for next pattern instance
 			patternBaseTransform.transform.position = new Vector3(0, 0, 0);
+			_hasLeft = false;
 		});
 	}
 	#endregion

@@ -108,13 +108,13 @@ public class StarPatternManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// When no pattern is active this reads patternList[0], so the list must not be empty here.
+    /// With no pattern active there are no stars in one: 0.
     /// </summary>
     public int GetStarsListSize() {
         if (activeIndex >= 0) {
             return patternList[activeIndex].GetStarsListSize();
         }
-        return patternList[0].GetStarsListSize();
+        return 0;
     }
 
     public void DragStarPattern(Vector2 p_vec) {

@@ -199,6 +199,7 @@ public class StarStateHandler : MonoBehaviour {
 
         p_star.starState = Star.StarState.PREPEAK;
         p_star.starSpriteState = Star.StarSpriteState.PRE01;
+        p_star.starBonusType = Star.StarBonusType.NONE;
         p_star.spriteRenderer.sprite = starSprites[0];
     }
 
@@ -288,16 +289,16 @@ public class StarStateHandler : MonoBehaviour {
     }
 
     private Star.StarBonusType GenerateBonusType() {
-        // The integer Random.Range excludes its maximum, so the +1 makes _chanceCount reachable.
-        // Arcade rolls again inside its loop, so only endurance uses this roll.
-        int chance = UnityEngine.Random.Range(0, _chanceCount + 1);
+        // The integer Random.Range excludes its maximum, so each bonus gets its own weight of the
+        // _chanceCount rolls. Arcade rolls again inside its loop, so only endurance uses this roll.
+        int chance = UnityEngine.Random.Range(0, _chanceCount);
         Star.StarBonusType type = Star.StarBonusType.NONE;
 
         if(_matchType == MatchManager.MatchType.ARCADE) {
             // Rolls again while the drawn bonus (1..5) is already on screen, so arcade shows at
             // most one of each. NONE, ASTEROID and BLACKHOLE are never blocked.
             do {
-                chance = UnityEngine.Random.Range(0, _chanceCount + 1);
+                chance = UnityEngine.Random.Range(0, _chanceCount);
                 if (chance < _chanceNumber0) {
                     type = Star.StarBonusType.NONE;
                 } else if (chance >= _chanceNumber0 && chance < _chanceNumber1) {

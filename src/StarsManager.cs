@@ -358,9 +358,8 @@ public class StarsManager : MonoBehaviour {
 		}
 		while(ok == false && tempCount <= 40);
 
-		// tempCount ends at 41 when every try failed. A spot accepted on exactly the 40th try also
-		// reaches this check, so it is replaced by the off-screen position too.
-		if (tempCount >= 40) {
+		// When every try failed the star goes to the off-screen position.
+		if (ok == false) {
 			tempPos = new Vector3 (0f, 1000f, 0f);
 		}
 		return tempPos;

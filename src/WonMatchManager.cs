@@ -246,11 +246,11 @@ public class WonMatchManager : MonoBehaviour
 			int charLevel = CharInfo.instance.GetCharacterInfoByName(MenusSceneManager.characterName, CharInfo.CharInfoType.LEVEL);
 			
 			// A single award can raise several levels. Each level consumes GetExpToLevelUp(current
-			// level) and grants one skill point, and the remainder is carried over. If the award
-			// reaches past level 30, nothing stops the loop there.
+			// level) and grants one skill point, and the remainder is carried over. The loop stops
+			// at level 30, the cap.
 			if(charLevel != 30){
 				charExp += expEarned;
-				while(charExp >= CharInfo.instance.GetExpToLevelUp(charLevel)){
+				while(charLevel < 30 && charExp >= CharInfo.instance.GetExpToLevelUp(charLevel)){
 					MenusSceneManager.willShowLevelUpMassage = true;
 					charExp -= CharInfo.instance.GetExpToLevelUp(charLevel);
 					charLevel ++;

@@ -160,8 +160,11 @@ public class MatchTests
 	public void TappingPeakedStarsDrawsAShapeThatClosesOnItsFirstStarAndACrossingBreaksIt()
 	{
 		Player p = Match(longPeaks: true);
+		object patterns = Find(p, "StarPatternManager");
+		Assert.Equal(0, Invoke(patterns, "GetStarsListSize"));
 		(int x, int y) centre = Shape(p, 3);
 		Assert.Equal(3, Regex.Matches(p.screen, "star-selected").Count);
+		Assert.Equal(3, Invoke(patterns, "GetStarsListSize"));
 		Assert.Contains("tappable: DragAreaManager", p.Do("wait 0.2"));
 		Throw(p, centre, 300, 0);
 		object combo = Find(p, "ComboManager");
@@ -339,6 +342,7 @@ public class MatchTests
 	public void InEnduranceUpGainsTimeByShapeSizeAndDownScoresPoints()
 	{
 		Player p = Match(endurance: true);
+		p.Do("wait 1");
 		object match = Find(p, "MatchManager");
 		Field(match, "_timePassed").SetValue(match, 30f);
 		Invoke(match, "ProcessPattern", NoStars(p), 0, 3);
@@ -347,6 +351,35 @@ public class MatchTests
 		Invoke(match, "ProcessPattern", NoStars(p), 2, 4);
 		Assert.Equal(250f, F(match, "_points"));
 		Assert.Equal(18f, F(match, "_timePassed"));
+		// A time bonus star adds to the size's time: (3 * 2 + 1 * 2) * 2 = 16.
+		IList timeStar = NoStars(p);
+		object star = List(Find(p, "StarsManager"), "starsList")[0];
+		star.GetType().GetProperty("starBonusType").SetValue(star, Enum.Parse(p.T("Star+StarBonusType"), "TIME"));
+		timeStar.Add(star);
+		Invoke(Find(p, "ComboManager"), "ClearCombo");
+		Invoke(match, "ProcessPattern", timeStar, 0, 3);
+		Assert.Equal(2f, F(match, "_timePassed"));
+	}
+
+	[Fact]
+	public void TheOpponentsBarAndAMessageEndTheirTweensWithoutErrors()
+	{
+		Player p = Match(enemy: 7);
+		// Two quick changes, then the bar goes while both tweens run.
+		object gui = Find(p, "GUIManager");
+		object bar = Field(gui, "enemyHealthBarManager").GetValue(gui);
+		Invoke(bar, "ChangeFraction", 0.5f);
+		Invoke(bar, "ChangeFraction", 0.2f);
+		p.T("UnityEngine.Object").GetMethod("Destroy").Invoke(null, new[] { Field(bar, "enemyHealthBar").GetValue(bar) });
+		Assert.DoesNotContain("errors", p.Do("wait 1"));
+		// A type 1 message on an object with no type 2 texture slides out and is removed.
+		object messages = Field(gui, "massageManager").GetValue(gui);
+		dynamic prefab = Field(messages, "massagePrefab").GetValue(messages);
+		Field(prefab.GetComponent("InGameMassage"), "type2Texture").SetValue(prefab.GetComponent("InGameMassage"), null);
+		Invoke(messages, "CreateInGameMassage", 1, 0);
+		Assert.Single(List(messages, "massages"));
+		p.Do("wait 3");
+		Assert.Empty(List(messages, "massages"));
 	}
 
 	[Fact]

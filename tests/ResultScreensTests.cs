@@ -180,6 +180,22 @@ public class ResultScreensTests
 	}
 
 	[Theory]
+	[InlineData("ARCADE", "continueButton")]
+	[InlineData("ENDURANCE", "restartButton")]
+	public void TheExperienceStopsAtLevel30(string p_mode, string p_button)
+	{
+		// One short of two levels' experience from level 29: any award would pass level 30.
+		Player p = Start(p_mode, 3, q => {
+			q.SetPref("AvarinLEVEL", 29);
+			q.SetPref("AvarinEXP", 54662 + 83634 - 1);
+		});
+		p.Set("GameSceneManager", "matchduration", 600f);
+		End(p, p_mode == "ARCADE" ? "WON_MATCH_STATE" : "LOST_MATCH_STATE");
+		Assert.DoesNotContain("errors", p.Do("click " + p_button));
+		Assert.Equal(30, p.Pref("AvarinLEVEL"));
+	}
+
+	[Theory]
 	[InlineData(0, 1, 22, 0, 1)]
 	[InlineData(-1, 1, 11, 0, 1)]
 	[InlineData(0, -1, 11, 0, 0)]
