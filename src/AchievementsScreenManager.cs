@@ -134,6 +134,9 @@ public class AchievementsScreenManager : MonoBehaviour {
     /// Tells the title screen to slide in from the left while this screen leaves to the right.
     /// </summary>
     private void BackButtonClicked(string p_name) {
+        if (this._isStateTweenActive) {
+            return;
+        }
         EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
         this.destinyState                           = MenusSceneManager.State.TITLE_SCREEN;
         TitleScreenState.transitionType             = 4;
@@ -142,6 +145,9 @@ public class AchievementsScreenManager : MonoBehaviour {
     }
 
     private void StoreButtonClicked(string p_name) {
+        if (this._isStateTweenActive) {
+            return;
+        }
         EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
         MenusSceneManager.previousState             = MenusSceneManager.State.ACHIEVEMENTS_SCREEN;
         this.destinyState                           = MenusSceneManager.State.STORE_SCREEN;

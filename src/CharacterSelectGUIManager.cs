@@ -289,7 +289,7 @@ public class CharacterSelectGUIManager : MonoBehaviour
 				}
 				
 				if (CharInfo.instance.GetCharacterInfoByName(character.gameObject.name, CharInfo.CharInfoType.UPGRADE_WEAPON_2) > 0
-					|| (CharInfo.instance.GetCharacterInfoByName(MenusSceneManager.characterName, CharInfo.CharInfoType.UPGRADE_WEAPON_1) > 0
+					|| (CharInfo.instance.GetCharacterInfoByName(character.gameObject.name, CharInfo.CharInfoType.UPGRADE_WEAPON_1) > 0
 					&& _isWeaponClicked == true))
 				{
 					character.transform.FindChild("Weapon2").gameObject.SetActive(true);

@@ -349,6 +349,9 @@ public class CharacterSelectManager : MonoBehaviour {
 	/// </summary>
 	private void BackButtonClicked(string name) {
 		
+		if (_isStateTweenActive) {
+			return;
+		}
 		EtceteraAndroid.showProgressDialog ("Loading...","Please wait a few seconds.");
 
 		if (!okCharacterButton.transform.parent.gameObject.activeSelf && 
@@ -364,6 +367,9 @@ public class CharacterSelectManager : MonoBehaviour {
 
 	private void StoreButtonClicked(string name) {
 
+		if (_isStateTweenActive) {
+			return;
+		}
 		EtceteraAndroid.showProgressDialog ("Loading...","Please wait a few seconds.");
 
 		if (!okCharacterButton.transform.parent.gameObject.activeSelf && 
@@ -382,6 +388,9 @@ public class CharacterSelectManager : MonoBehaviour {
 
 		selectButton.onClick += (string a) => {
 
+			if (_isStateTweenActive) {
+				return;
+			}
 			EtceteraAndroid.showProgressDialog ("Loading...","Please wait a few seconds.");
 
 			SoundManager.instance.PlayButtonPressSound();
@@ -471,6 +480,9 @@ public class CharacterSelectManager : MonoBehaviour {
 	/// Local position is kept equal to -offset.
 	/// </summary>
 	private void ResetOffset() {
+		if (panel == null) {
+			return;
+		}
 		if (panel.clipOffset.y >= _namesList.Count * _contentSize) {
 			panel.clipOffset = new Vector2 (panel.clipOffset.x, 
 			                                panel.clipOffset.y - _namesList.Count * _contentSize);

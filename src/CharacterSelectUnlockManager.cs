@@ -269,6 +269,7 @@ public class CharacterSelectUnlockManager : MonoBehaviour
 		{
 			weaponCoinTexture.gameObject.SetActive(false);
 			weaponPriceLabel.gameObject.SetActive(false);
+			weaponBuyButton.gameObject.SetActive(false);
 		}
 		else
 		{
@@ -280,6 +281,7 @@ public class CharacterSelectUnlockManager : MonoBehaviour
 		{
 			outfitCoinTexture.gameObject.SetActive(false);
 			outfitPriceLabel.gameObject.SetActive(false);
+			outfitBuyButton.gameObject.SetActive(false);
 		}
 		else
 		{
@@ -291,6 +293,7 @@ public class CharacterSelectUnlockManager : MonoBehaviour
 		{
 			acessoryCoinTexture.gameObject.SetActive(false);
 			acessoryPriceLabel.gameObject.SetActive(false);
+			acessoryBuyButton.gameObject.SetActive(false);
 		}
 		else
 		{
@@ -307,6 +310,11 @@ public class CharacterSelectUnlockManager : MonoBehaviour
 			{
 				//Sound
 				SoundManager.instance.PlayButtonPressSound();
+
+				if(_isItemButButtonActive)
+				{
+					return;
+				}
 
 				//Show buy Character panel
 				okCharacterButton.transform.parent.gameObject.SetActive(true);

@@ -529,6 +529,8 @@ public class EnemySelectManager : MonoBehaviour
     /// </summary>
     void BackButtonClicked(string name)
     {
+        if(_isStateTweenActive)
+            return;
         EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
         SoundManager.instance.PlayButtonPressSound();
         destinyState = MenusSceneManager.State.CHARACTER_SELECT;
@@ -543,6 +545,8 @@ public class EnemySelectManager : MonoBehaviour
     /// </summary>
     void StoreButtonClicked(string name)
     {
+        if(_isStateTweenActive)
+            return;
         EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
         SoundManager.instance.PlayButtonPressSound();
         MenusSceneManager.previousState = MenusSceneManager.State.ENEMY_SELECT;
@@ -558,6 +562,8 @@ public class EnemySelectManager : MonoBehaviour
     {
         continueButton.onClick += delegate(string obj) 
         {
+            if(_isStateTweenActive)
+                return;
             EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
             SoundManager.instance.PlayButtonPressSound();
             destinyState = MenusSceneManager.State.STAGE_SELECT;

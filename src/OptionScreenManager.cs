@@ -104,6 +104,8 @@ public class OptionScreenManager : MonoBehaviour
 
 	void StoreButtonClicked(string name)
 	{
+		if(_isStateTweenActive)
+			return;
 		EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
 
 		MenusSceneManager.previousState = MenusSceneManager.State.OPTION_SCREEN;
@@ -117,6 +119,8 @@ public class OptionScreenManager : MonoBehaviour
 
 	void BackButtonClicked(string name)
 	{
+		if(_isStateTweenActive)
+			return;
 		EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
 
 		destinyState = MenusSceneManager.State.TITLE_SCREEN;

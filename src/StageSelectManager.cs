@@ -127,8 +127,7 @@ public class StageSelectManager : MonoBehaviour
 		// Reset before the forced selection of stage 1 below so that call makes no sound.
 		_skippedSwipeSound = false;
 
-		// SetVariables leaves _isTweenActive true, so this call returns early; stageIndex is set
-		// directly instead.
+		// Snaps to stage 1 and selects it; stageIndex is also set directly.
 		StageButtonClicked("01_Arena");
 		MenusSceneManager.stageIndex = 1;
 
@@ -204,8 +203,8 @@ public class StageSelectManager : MonoBehaviour
 		_childCount = panel.transform.childCount;
 		_contentDistance = wrap.itemSize;
 		_currentStageIndex = 1;
-		// Blocks stage clicks until the first scroll tween completes.
-		_isTweenActive = true;
+		// Stage clicks are open, so the forced selection of stage 1 in KOnEnable runs.
+		_isTweenActive = false;
 		
 		
 		//reset offsets
@@ -288,6 +287,8 @@ public class StageSelectManager : MonoBehaviour
 
 	void SelectButtonClicked(string p_name)
 	{
+		if(_isStateTweenActive)
+			return;
 		EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
 
 		SoundManager.instance.PlayButtonPressSound();
@@ -299,6 +300,8 @@ public class StageSelectManager : MonoBehaviour
 
 	void BackButtonClicked(string name)
 	{
+		if(_isStateTweenActive)
+			return;
 		EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
 
 		SoundManager.instance.PlayButtonPressSound();
@@ -310,6 +313,8 @@ public class StageSelectManager : MonoBehaviour
 
 	void StoreButtonClicked(string name)
 	{
+		if(_isStateTweenActive)
+			return;
 		EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
 
 		SoundManager.instance.PlayButtonPressSound();
@@ -366,7 +371,7 @@ public class StageSelectManager : MonoBehaviour
 				return;
 			panel.transform.localPosition = new Vector3(p_vector.x, panel.transform.localPosition.y, panel.transform.localPosition.z);
 			// Clip offset mirrors the position, so content stays in view while the panel moves.
-			panel.clipOffset = new Vector2(p_vector.x*-1 + scrollviewBaseOffset.x, p_vector.y);
+			panel.clipOffset = new Vector2(p_vector.x*-1 + scrollviewBaseOffset.x, panel.clipOffset.y);
 		});
 		
 		_scrollTween.onFinished += ()=>

@@ -182,10 +182,10 @@ public class StoreScreenManager : MonoBehaviour
 	{
 		if (storeItemBuyPanel != null)
 		{
-			EtceteraAndroid.showProgressDialog ("Loading...", "Please wait a few seconds.");
-			// Back is ignored while the buy panel is open.
-			if (!storeItemBuyPanel.gameObject.activeSelf)
+			// Back is ignored while the buy panel is open or a slide is running.
+			if (!storeItemBuyPanel.gameObject.activeSelf && !_isStateTweenActive)
 			{
+				EtceteraAndroid.showProgressDialog ("Loading...", "Please wait a few seconds.");
 				SoundManager.instance.PlayButtonPressSound();
 				// The returning screen is given transition 4, which in this class slides from left
 				// to centre, while the store leaves with 3, centre to right.
@@ -298,7 +298,7 @@ public class StoreScreenManager : MonoBehaviour
 
 			this._scrollPanel.transform.localPosition = new Vector3 (p_vector.x, this._scrollPanel.transform.localPosition.y, 
 																this._scrollPanel.transform.localPosition.z);
-			this._scrollPanel.clipOffset = new Vector2 (p_vector.x * -1f + scrollviewBaseOffset, p_vector.y);
+			this._scrollPanel.clipOffset = new Vector2 (p_vector.x * -1f + scrollviewBaseOffset, this._scrollPanel.clipOffset.y);
 		});
 		// The offset is wrapped only after the move ends, then taps are allowed again.
 		this._scrollTween.onFinished += delegate
@@ -341,7 +341,7 @@ public class StoreScreenManager : MonoBehaviour
 			{
 				this._currentItemIndex -= this._childCount;
 			}
-		} while ((int)this._currentItemIndex < 0 || (int)Math.Round (this._currentItemIndex) >= this._childCount + 1);
+		} while ((int)this._currentItemIndex <= 0 || (int)Math.Round (this._currentItemIndex) >= this._childCount + 1);
 	}
 
 	/// <summary>

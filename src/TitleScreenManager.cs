@@ -119,6 +119,10 @@ public class TitleScreenManager : MonoBehaviour
 		
 		arcadeButton.onClick += delegate (string a)
 		{
+			if(_isStateTweenActive)
+			{
+				return;
+			}
 			EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
 			SoundManager.instance.PlayButtonPressSound();
 			MenusSceneManager.matchType = MatchManager.MatchType.ARCADE;
@@ -130,6 +134,10 @@ public class TitleScreenManager : MonoBehaviour
 		
 		enduranceButton.onClick += delegate (string a)
 		{
+			if(_isStateTweenActive)
+			{
+				return;
+			}
 			EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
 			SoundManager.instance.PlayButtonPressSound();
 			MenusSceneManager.matchType = MatchManager.MatchType.ENDURANCE;
@@ -141,6 +149,10 @@ public class TitleScreenManager : MonoBehaviour
 		
 		achievementsButton.onClick += delegate (string a) 
 		{
+			if(_isStateTweenActive)
+			{
+				return;
+			}
 			EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
 			SoundManager.instance.PlayButtonPressSound();
 			destinyState				= MenusSceneManager.State.ACHIEVEMENTS_SCREEN;
@@ -151,6 +163,10 @@ public class TitleScreenManager : MonoBehaviour
 		
 		optionsButton.onClick += delegate (string a)
 		{
+			if(_isStateTweenActive)
+			{
+				return;
+			}
 			EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
 			SoundManager.instance.PlayButtonPressSound();
 			destinyState				= MenusSceneManager.State.OPTION_SCREEN;
@@ -161,6 +177,10 @@ public class TitleScreenManager : MonoBehaviour
 		
 		storeButton.onClick += delegate (string a)
 		{
+			if(_isStateTweenActive)
+			{
+				return;
+			}
 			EtceteraAndroid.showProgressDialog("Loading...", "Please wait a few seconds.");
 			SoundManager.instance.PlayButtonPressSound();
 			MenusSceneManager.previousState 	= MenusSceneManager.State.TITLE_SCREEN;

@@ -91,6 +91,16 @@ public class CharacterSelectTests
 	}
 
 	[Fact]
+	public void AnUpgradeBoughtWhileItsButtonSlidesCannotBeBoughtAgain()
+	{
+		Player p = Open(p_coins: 20000);
+		p.Do("click outfitUpgradeButton", "wait 0.4", "click outfitBuyButton", "click okCharacterButton", "wait 1");
+		Assert.DoesNotContain("outfitBuyButton", p.screen);
+		Assert.Equal(12500, p.Pref("COINS"));
+		Assert.Equal(3, p.Pref("AvarinHEALTH_SKILL"));
+	}
+
+	[Fact]
 	public void SkillPointIsSpentOnConfirm()
 	{
 		Player p = Open();
@@ -149,5 +159,14 @@ public class CharacterSelectTests
 		Assert.Contains("[menus: STORE_SCREEN]", p.Do("click storeButton", "wait 1"));
 		Assert.Contains("[menus: CHARACTER_SELECT]", p.Do("click backButton", "wait 1"));
 		Assert.Contains("[menus: TITLE_SCREEN]", p.Do("click backButton", "wait 1"));
+	}
+
+	[Fact]
+	public void ButtonsPressedWhileTheScreenSlidesAreIgnoredWithoutADialog()
+	{
+		Player p = new Player();
+		p.Do("click arcadeButton", "wait 0.5");
+		Assert.DoesNotContain("progress 'Loading...' shown", p.Do("click backButton"));
+		Assert.Contains("[menus: TITLE_SCREEN]", p.Do("wait 1", "click backButton", "click storeButton", "wait 1"));
 	}
 }

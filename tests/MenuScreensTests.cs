@@ -112,6 +112,15 @@ public class MenuScreensTests
 	}
 
 	[Fact]
+	public void AStoreSwipeOfAWholeTurnSnapsToAnItem()
+	{
+		Player p = new Player();
+		p.Do("click storeButton", "wait 1", "drag 10 200 950 200", "drag 10 200 950 200", "drag 10 200 310 200");
+		Assert.DoesNotContain("errors", p.Do("wait 3"));
+		Assert.Contains("11_RevivePotionLarge=storeLargeRevive (480,380)", p.screen);
+	}
+
+	[Fact]
 	public void APaidStorePurchaseIsCreditedAndConsumed()
 	{
 		Player p = new Player();
@@ -169,5 +178,32 @@ public class MenuScreensTests
 			p.Do("click " + screen + "Button", "wait 1", "click storeButton", "wait 1");
 			Assert.Contains("[menus: " + (screen == "options" ? "OPTION" : "ACHIEVEMENTS"), p.Do("click backButton", "wait 1"));
 		}
+	}
+
+	[Theory]
+	[InlineData("optionsButton", "[menus: OPTION_SCREEN]")]
+	[InlineData("achievementsButton", "[menus: ACHIEVEMENTS_SCREEN]")]
+	[InlineData("storeButton", "[menus: STORE_SCREEN]")]
+	public void ButtonsPressedWhileAScreenSlidesAreIgnoredWithoutADialog(string p_button, string p_screen)
+	{
+		Player p = new Player();
+		p.Do("click " + p_button, "wait 0.5");
+		Assert.DoesNotContain("progress 'Loading...' shown", p.Do("click backButton"));
+		Assert.Contains(p_screen, p.Do("wait 1"));
+		p.Do("click backButton", "wait 0.8");
+		Assert.DoesNotContain("progress 'Loading...' shown", p.Do("click " + p_button));
+		Assert.Contains("[menus: TITLE_SCREEN]", p.Do("wait 1"));
+	}
+
+	[Fact]
+	public void OpponentAndArenaButtonsPressedWhileTheScreenSlidesAreIgnored()
+	{
+		Player p = new Player();
+		p.Do("click arcadeButton", "wait 1", "click selectButton", "wait 0.5");
+		Assert.DoesNotContain("progress 'Loading...' shown", p.Do("click backButton"));
+		p.Do("wait 1", "click 1_Enemy_1", "wait 1", "click continueButton", "wait 0.5");
+		Assert.DoesNotContain("progress 'Loading...' shown", p.Do("click backButton"));
+		Assert.Contains("[menus: ENEMY_SELECT]", p.Do("wait 1", "click backButton", "click storeButton", "wait 1"));
+		Assert.Contains("[menus: CHARACTER_SELECT]", p.Do("click backButton", "click storeButton", "wait 1"));
 	}
 }
