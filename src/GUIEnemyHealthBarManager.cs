@@ -40,9 +40,6 @@ public class GUIEnemyHealthBarManager : MonoBehaviour {
         // A short 0.1 second correction runs to the latest fraction, since a newer call may have
         // changed it during the tween.
         _lerpTween.onFinished += delegate() {
-            if (enemyHealthBar == null) {
-                return;
-            }
             var newPos = Vector3.Lerp(enemyHealthBarEmpty.position, enemyHealthBarFull.position, _lerpParameter);
 
             _lerpTween = KTween.Vector3To(enemyHealthBar.transform.position, newPos, 0.1f, KTweenEase.LINEAR, (p_vec) => {
