@@ -122,7 +122,7 @@ public class MatchManager : MonoBehaviour
 				if(onSpecialWeaponUsed != null)
 					onSpecialWeaponUsed(this);
 				if(onChangeSpecial != null)
-					onChangeSpecial(this, (float)_specialCurrentValue/_specialMaxValue);
+					onChangeSpecial(this, _specialCurrentValue/_specialMaxValue);
 				// The weapon damage for the character's level is passed as a positive value with
 				// the special flag, so ChangeEnemyHealth subtracts it directly instead of treating
 				// it as a heal.
@@ -133,7 +133,7 @@ public class MatchManager : MonoBehaviour
 	public void KOnEnable()
 	{
 		if(onChangeSpecial != null)
-			onChangeSpecial(this, (float)_specialCurrentValue/_specialMaxValue);
+			onChangeSpecial(this, _specialCurrentValue/_specialMaxValue);
 	}
 	public void KOnDisable()
 	{
@@ -144,7 +144,7 @@ public class MatchManager : MonoBehaviour
 		// which pauses the countdown.
 		if(GUIEndGameFade.isFading || GUITutorialManager.isTutorialOpen){
 			if(onChangeTimeBar != null)
-				onChangeTimeBar(this, (float)_timePassed/_timerFullTime);
+				onChangeTimeBar(this, _timePassed/_timerFullTime);
 			return;
 		}
 			
@@ -186,7 +186,7 @@ public class MatchManager : MonoBehaviour
 				}
 			}
 			if(onChangeTimeBar != null)
-				onChangeTimeBar(this, (float)_timePassed/_timerFullTime);
+				onChangeTimeBar(this, _timePassed/_timerFullTime);
 		}
 	}
 
@@ -195,9 +195,9 @@ public class MatchManager : MonoBehaviour
 		_timePassed = 0;
 		_playerCurrentHealth = _playerMaxHealth;
 		if(onChangePlayerHealth != null)
-			onChangePlayerHealth(this, (float)_playerCurrentHealth / (float)_playerMaxHealth, false, false);
+			onChangePlayerHealth(this, _playerCurrentHealth / _playerMaxHealth, false, false);
 		if(onDamageDealt != null)
-			onDamageDealt(this, true, 1, (float)_playerMaxHealth);
+			onDamageDealt(this, true, 1, _playerMaxHealth);
 	}
 
 	public void SetMatchType(MatchType p_type)
@@ -413,13 +413,13 @@ public class MatchManager : MonoBehaviour
 			GameSceneManager.score = (int)_points;
 			GameSceneManager.enemyLivePercentual = _enemyCurrentHealth / _enemyMaxHealth;
 			if(onChangePlayerHealth != null)
-				onChangePlayerHealth(this, (float)_playerCurrentHealth / (float)_playerMaxHealth, true, isEnemyAttack);
+				onChangePlayerHealth(this, _playerCurrentHealth / _playerMaxHealth, true, isEnemyAttack);
 			if(onGameEnd != null)
 				onGameEnd(this, false);
 		}
 		else{
 			if(onChangePlayerHealth != null)
-				onChangePlayerHealth(this, (float)_playerCurrentHealth / (float)_playerMaxHealth, false, isEnemyAttack);
+				onChangePlayerHealth(this, _playerCurrentHealth / _playerMaxHealth, false, isEnemyAttack);
 		}
 	}
 
@@ -465,14 +465,14 @@ public class MatchManager : MonoBehaviour
 			GameSceneManager.score = (int)_points;
 			GameSceneManager.enemyLivePercentual = _enemyCurrentHealth / _enemyMaxHealth;
 			if(onChangeEnemyHealth != null){
-				onChangeEnemyHealth(this, (float)_enemyCurrentHealth / (float)_enemyMaxHealth, true);
+				onChangeEnemyHealth(this, _enemyCurrentHealth / _enemyMaxHealth, true);
 			}
 			if(onGameEnd != null)
 				onGameEnd(this, true);
 		}
 		else{
 			if(onChangeEnemyHealth != null){
-				onChangeEnemyHealth(this, (float)_enemyCurrentHealth / (float)_enemyMaxHealth, false);
+				onChangeEnemyHealth(this, _enemyCurrentHealth / _enemyMaxHealth, false);
 			}
 		}
 	}
@@ -498,7 +498,7 @@ public class MatchManager : MonoBehaviour
 		else if(_specialCurrentValue < 0)
 			_specialCurrentValue = 0;
 		if(onChangeSpecial != null)
-			onChangeSpecial(this, (float)_specialCurrentValue/_specialMaxValue);
+			onChangeSpecial(this, _specialCurrentValue/_specialMaxValue);
 	}
 	#endregion
 }
