@@ -45,10 +45,10 @@ public class MatchManager : MonoBehaviour
 	//Timer
 	private float _timerFullTime;
 	private float _timePassed;
-	private float _timePasseBetweenAddiction;
+	private float _timePassedBetweenAdditions;
 	private float _enduranceTimerMultiplier;
-	private float _enduranceTimeBetweenMultiplierAddiction;
-	private float _enduranceMultiplierAddiction;
+	private float _enduranceTimeBetweenMultiplierAdditions;
+	private float _enduranceMultiplierAddition;
 	public static float _enemyHealthMultiplier;
 	//
 	//ComboMultiplier
@@ -87,7 +87,7 @@ public class MatchManager : MonoBehaviour
 		ResetBonusCount ();
 		_isStartingUp = true;
 		_timePassed = 0;
-		_timePasseBetweenAddiction = 0;
+		_timePassedBetweenAdditions = 0;
 		_enduranceTimerMultiplier = 1;
 		_playerWeaponUpgradeDamageBonus = 1;
 		if (CharInfo.instance.GetCharacterInfoByName (MenusSceneManager.characterName, CharInfo.CharInfoType.UPGRADE_WEAPON_1) > 0) {
@@ -101,8 +101,8 @@ public class MatchManager : MonoBehaviour
 		if (MenusSceneManager.matchType == MatchType.ARCADE) {
 			_timerFullTime = GeneralBalancing.ArcadeFullTime;
 		} else {
-			_enduranceMultiplierAddiction = GeneralBalancing.EnduranceMultiplierAddiction;
-			_enduranceTimeBetweenMultiplierAddiction = GeneralBalancing.EnduranceTimeBetweenMultiplierAddiction;
+			_enduranceMultiplierAddition = GeneralBalancing.EnduranceMultiplierAddiction;
+			_enduranceTimeBetweenMultiplierAdditions = GeneralBalancing.EnduranceTimeBetweenMultiplierAddiction;
 			_timerFullTime = GeneralBalancing.EnduranceFullTime;
 		}
 
@@ -165,10 +165,10 @@ public class MatchManager : MonoBehaviour
 			else{
 				// This counter is scaled by the current multiplier, so each step arrives sooner
 				// than the last in real time.
-				_timePasseBetweenAddiction += Time.deltaTime * _enduranceTimerMultiplier;
-				if(_timePasseBetweenAddiction >= _enduranceTimeBetweenMultiplierAddiction){
-					_enduranceTimerMultiplier += _enduranceMultiplierAddiction;
-					_timePasseBetweenAddiction = 0;
+				_timePassedBetweenAdditions += Time.deltaTime * _enduranceTimerMultiplier;
+				if(_timePassedBetweenAdditions >= _enduranceTimeBetweenMultiplierAdditions){
+					_enduranceTimerMultiplier += _enduranceMultiplierAddition;
+					_timePassedBetweenAdditions = 0;
 				}
 				_timePassed += Time.deltaTime * _enduranceTimerMultiplier;
 			}
