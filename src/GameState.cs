@@ -170,7 +170,7 @@ public class GameState : KState<GameSceneManager.State>
 						
 		// The drag area is shown or hidden with the pattern state. InputManager hides it after
 		// each drag, so it comes back only through this event.
-		starsManager.onPatterCompleted += 
+		starsManager.onPatternCompleted += 
 						delegate(StarsManager arg1, bool arg2){
 							inputManager.dragAreaManager.gameObject.SetActive(arg2);
 						};

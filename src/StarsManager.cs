@@ -61,7 +61,7 @@ public class StarsManager : MonoBehaviour {
 	public event Action<StarsManager> onBlackHoleGotSelected;
 	public event Action<StarsManager> onBrokeShape;
 	public event Action<StarsManager, int, int> onInGameMassageCall;
-	public event Action<StarsManager, Boolean> onPatterCompleted;
+	public event Action<StarsManager, Boolean> onPatternCompleted;
 	public event Action<StarsManager, Star.StarBonusType> onStarTapped;
 
 #endregion
@@ -197,8 +197,8 @@ public class StarsManager : MonoBehaviour {
 				// The completion event fires 0.1 seconds later than the pattern hand-off.
 				// patternCompleted is already true by then, so taps made in that gap are ignored.
 				this.delayTimer = KTimer.WaitSeconds(0.1f, () => {
-                    if (this.onPatterCompleted != null) {
-                        this.onPatterCompleted(this, true);
+                    if (this.onPatternCompleted != null) {
+                        this.onPatternCompleted(this, true);
                     }
 				});
 			}
