@@ -59,7 +59,7 @@ public class Star : MonoBehaviour {
         set { _starSpriteState = value; }
     }
 
-    public KTimerNode startTimer {
+    public KTimerNode starTimer {
         get { return _starTimer; }
         set { _starTimer = value; }
     }

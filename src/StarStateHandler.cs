@@ -86,14 +86,14 @@ public class StarStateHandler : MonoBehaviour {
 
         // A star must never have two pending transitions, so the old timer is dropped before a new
         // one is scheduled. Each callback calls back here to chain the next step.
-        if (p_star.startTimer != null) {
-            p_star.startTimer.Stop();
-            p_star.startTimer = null;
+        if (p_star.starTimer != null) {
+            p_star.starTimer.Stop();
+            p_star.starTimer = null;
         }
 
         if (p_star.starState == Star.StarState.DEAD) {
 
-            p_star.startTimer = KTimer.WaitSeconds(UnityEngine.Random.Range(GeneralBalancing.StarMinimumTimeDead, GeneralBalancing.StarMaximumTimeDead),
+            p_star.starTimer = KTimer.WaitSeconds(UnityEngine.Random.Range(GeneralBalancing.StarMinimumTimeDead, GeneralBalancing.StarMaximumTimeDead),
                 delegate () {
                     // Unity's null check: the star may have been destroyed while the timer waited.
                     if (p_star == null) { return; }
@@ -105,7 +105,7 @@ public class StarStateHandler : MonoBehaviour {
                 });
 
         } else if (p_star.starState == Star.StarState.PREPEAK) {
-            p_star.startTimer = KTimer.WaitSeconds(_interval,
+            p_star.starTimer = KTimer.WaitSeconds(_interval,
                 delegate () {
                     if (p_star == null) { return; }
 
@@ -134,7 +134,7 @@ public class StarStateHandler : MonoBehaviour {
             // to starSprites[15] as a marker. 0.3 s later the star becomes untappable and shrinks.
             // The sprite comparison tells the two phases apart.
             if (p_star.spriteRenderer.sprite == starSprites[15]) {
-                p_star.startTimer = KTimer.WaitSeconds(0.3f,
+                p_star.starTimer = KTimer.WaitSeconds(0.3f,
                     delegate () {
                         if (p_star == null) { return; }
                         if (p_star.GetSelected() == false) {
@@ -146,7 +146,7 @@ public class StarStateHandler : MonoBehaviour {
                         }
                     });
             } else {
-                p_star.startTimer = KTimer.WaitSeconds(CreateTimer(p_star._failedToCompletePattern),
+                p_star.starTimer = KTimer.WaitSeconds(CreateTimer(p_star._failedToCompletePattern),
                     delegate () {
                         if (p_star == null) { return; }
 
@@ -158,7 +158,7 @@ public class StarStateHandler : MonoBehaviour {
             }
         } else if (p_star.starState == Star.StarState.SELECTED) {
             // Polls once per second while selected. The chain stops once the star is deselected.
-            p_star.startTimer = KTimer.WaitSeconds(1,
+            p_star.starTimer = KTimer.WaitSeconds(1,
                 delegate () {
                     if (p_star == null) { return; }
 
@@ -167,7 +167,7 @@ public class StarStateHandler : MonoBehaviour {
                     } 
                 });
         } else if (p_star.starState == Star.StarState.POSTPEAK) {
-            p_star.startTimer = KTimer.WaitSeconds(_interval,
+            p_star.starTimer = KTimer.WaitSeconds(_interval,
                 delegate () {
                     if (p_star == null) { return; } 
 

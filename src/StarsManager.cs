@@ -126,14 +126,14 @@ public class StarsManager : MonoBehaviour {
 		}
 		foreach (Star star in this.starsList) {
 			star.gameObject.SetActive(true);
-			if (star.startTimer != null) {
-				star.startTimer.Resume();
+			if (star.starTimer != null) {
+				star.starTimer.Resume();
 			}
 		}
 		foreach (Star star in this.selectedStarsList) {
 			star.gameObject.SetActive(true);
-			if (star.startTimer != null) {
-				star.startTimer.Resume();
+			if (star.starTimer != null) {
+				star.starTimer.Resume();
 			}
 		}
 	}
@@ -142,14 +142,14 @@ public class StarsManager : MonoBehaviour {
 	public void KOnDisable() {
 		foreach (Star star in this.starsList) {
 			star.gameObject.SetActive(false);
-			if (star.startTimer != null) {
-				star.startTimer.Pause();
+			if (star.starTimer != null) {
+				star.starTimer.Pause();
 			}
 		}
 		foreach (Star star in this.selectedStarsList) {
 			star.gameObject.SetActive(false);
-			if (star.startTimer != null) {
-				star.startTimer.Pause();
+			if (star.starTimer != null) {
+				star.starTimer.Pause();
 			}
 		}
 	}
