@@ -178,9 +178,9 @@ public class ArcadeMatch : Match
 		return (sum * (p_bonusSize + 1.0f));
 	}
 	
-	float CalcSpecial(int p_side, int p_size, int p_bonusSize, bool p_isPlusThanFive)
+	float CalcSpecial(int p_side, int p_size, int p_bonusSize, bool p_isFiveOrMore)
 	{
-		if(!p_isPlusThanFive)
+		if(!p_isFiveOrMore)
 		{
 			if(p_side == 2)
 			{
