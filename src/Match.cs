@@ -38,28 +38,28 @@ public class Match : MonoBehaviour
 	/// </summary>
 	protected void CallDelegates(int p_delegateIndex, float p_param)
 	{
-		if(p_delegateIndex == 0)
+		if(p_delegateIndex == (int)MatchChangeValueType.TIME)
 		{
 			if(onAddTime != null)
 			{
 				onAddTime(this, p_param);
 			}
 		}
-		else if(p_delegateIndex == 1)
+		else if(p_delegateIndex == (int)MatchChangeValueType.ENEMYDAMAGE)
 		{
 			if(onDealDamage != null)
 			{
 				onDealDamage(this, p_param);
 			}
 		}
-		else if(p_delegateIndex == 2)
+		else if(p_delegateIndex == (int)MatchChangeValueType.SPECIAL)
 		{
 			if(onAddSpecial != null)
 			{
 				onAddSpecial(this, p_param);
 			}
 		}
-		else if(p_delegateIndex == 3)
+		else if(p_delegateIndex == (int)MatchChangeValueType.HEALTH)
 		{
 			if(onAddHealth != null)
 			{
