@@ -72,7 +72,7 @@ public class GUIInGameMessagesManager : MonoBehaviour {
             yTransform -= offsetBetweenMassages;
         }
 
-        var inGameMassage = ((GameObject)Instantiate(massagePrefab, Vector3.zero, Quaternion.identity)).GetComponent<InGameMassage>() as InGameMassage;
+        var inGameMassage = ((GameObject)Instantiate(massagePrefab, Vector3.zero, Quaternion.identity)).GetComponent<InGameMassage>();
 
         if (p_massageType == 1) {
             // Type 1 uses two textures per parameter, so parameter 2 takes entries 4 and 5; the
