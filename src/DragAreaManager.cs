@@ -50,8 +50,8 @@ public class DragAreaManager : MonoBehaviour
 		// None and Other swipes neither move nor change the axis; the last real axis persists.
 		if(gesture.swipe != EasyTouch.SwipeType.None && gesture.swipe != EasyTouch.SwipeType.Other)
 		{
-			// NORMAL with enemy 6 or above allows both axes. Enemies 1 to 5 allow horizontal only.
-			// ENDURANCE allows vertical only. NORMAL enemy 0 changes no axis.
+			// ARCADE with enemy 6 or above allows both axes. Enemies 1 to 5 allow horizontal only.
+			// ENDURANCE allows vertical only. ARCADE enemy 0 changes no axis.
 			if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE && MenusSceneManager.enemyIndex >= 6)
 			{
 				_swipeType = gesture.swipe;
@@ -118,7 +118,7 @@ public class DragAreaManager : MonoBehaviour
 			}
 			else
 			{
-				// Reached by ENDURANCE and by NORMAL enemy 0. Enemy 0 only moves if the drag start
+				// Reached by ENDURANCE and by ARCADE enemy 0. Enemy 0 only moves if the drag start
 				// already set a vertical swipe.
 				if(_swipeType == EasyTouch.SwipeType.Up || _swipeType == EasyTouch.SwipeType.Down)
 				{
@@ -135,7 +135,7 @@ public class DragAreaManager : MonoBehaviour
 	
 	void On_DragEnd(Gesture gesture)
 	{
-		// Swipe direction maps to side: Up 0, Right 1, Down 2, Left 3. Non-NORMAL matches report
+		// Swipe direction maps to side: Up 0, Right 1, Down 2, Left 3. Non-ARCADE matches report
 		// only vertical ends.
 		if(MenusSceneManager.matchType == MatchManager.MatchType.ARCADE)
 		{	

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows a stage background. Outside NORMAL matches, it cross-fades to a new random one every two
+/// Shows a stage background. Outside ARCADE matches, it cross-fades to a new random one every two
 /// music lengths.
 /// </summary>
 public class GUIBackGround : MonoBehaviour
