@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class LostMatchManager : MonoBehaviour {
 
-	// VariÃ¡veis PÃºblicas
+	// Variáveis Públicas
 	public UIPanel				lostMatchPanel;
 	public UISprite				revivePotionBuyPanel;
 	public UILabel				titleLabel;
@@ -33,7 +33,7 @@ public class LostMatchManager : MonoBehaviour {
 	public UISprite				enduranceHintSprite;
 	public CustomButton			enduranceHintOkButton;
 	public Color redColor;
-	// VariÃ¡veis Privadas
+	// Variáveis Privadas
 	private int					score;
 	private int					highScore;
 	private int					expEarned;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class LostMatchState : KState<GameSceneManager.State>{
 	
-	// VariÃ¡veis PÃºblicas
+	// Variáveis Públicas
 	public LostMatchManager lostManager;
 
 	//---------------------------------------------------------------------
