@@ -105,21 +105,21 @@ public class GameState : KState<GameSceneManager.State>
 						};
 		
 		matchManager.onDamageDealt += 
-						delegate(MatchManager arg1, bool arg2, int arg3, float arg4)
+						delegate(MatchManager p_matchManager, bool p_isOnPlayer, int p_damageType, float p_damageParam)
 						{
-							guiManager.DamageLabelManager_CreateDamageLabel(arg2, arg3, arg4);
+							guiManager.DamageLabelManager_CreateDamageLabel(p_isOnPlayer, p_damageType, p_damageParam);
 						};
 		
 		matchManager.onGameEnd += 
-						delegate(MatchManager arg1, bool p_isVictory)
+						delegate(MatchManager p_matchManager, bool p_isVictory)
 						{
 							guiManager.EndGameFade_SetFadeTween(p_isVictory);
 						};
 		
 		matchManager.onInGameMassageCall += 
-						delegate(MatchManager arg1, int arg2, int arg3)
+						delegate(MatchManager p_matchManager, int p_massageType, int p_massageParam)
 						{
-							guiManager.InGameMassage_CreateMassage(arg2, arg3);
+							guiManager.InGameMassage_CreateMassage(p_massageType, p_massageParam);
 						};
 		
 		// The match type is set before KInitialize, which may depend on it.
@@ -155,13 +155,13 @@ public class GameState : KState<GameSceneManager.State>
 						};
 
 		starsManager.onInGameMassageCall += 
-						delegate(StarsManager arg1, int arg2, int arg3)
+						delegate(StarsManager p_starsManager, int p_massageType, int p_massageParam)
 						{
-							guiManager.InGameMassage_CreateMassage(arg2, arg3);
+							guiManager.InGameMassage_CreateMassage(p_massageType, p_massageParam);
 						};
 						
 		starsManager.onStarTapped += 
-						delegate(StarsManager arg1, Star.StarBonusType p_bonusType)
+						delegate(StarsManager p_starsManager, Star.StarBonusType p_bonusType)
 						{
 							SoundManager.instance.PlayStarTapSound(p_bonusType);
 						};
@@ -171,8 +171,8 @@ public class GameState : KState<GameSceneManager.State>
 		// The drag area is shown or hidden with the pattern state. InputManager hides it after
 		// each drag, so it comes back only through this event.
 		starsManager.onPatternCompleted += 
-						delegate(StarsManager arg1, bool arg2){
-							inputManager.dragAreaManager.gameObject.SetActive(arg2);
+						delegate(StarsManager p_starsManager, bool p_isCompleted){
+							inputManager.dragAreaManager.gameObject.SetActive(p_isCompleted);
 						};
 
 		starsManager.KInitialize(this._matchType);

@@ -100,9 +100,9 @@ public class StarsManager : MonoBehaviour {
 			this.RecieveStarFromPatternManager(p_starsList);
 		};
 		//new canvas PatternManager callbacks
-		this.starPatternManager.onInGameMassageCall += (StarPatternManager arg1, int arg2, int arg3) => {
+		this.starPatternManager.onInGameMassageCall += (StarPatternManager p_patternManager, int p_massageType, int p_massageParam) => {
 			if (this.onInGameMassageCall != null) {
-				this.onInGameMassageCall(this, arg2, arg3);
+				this.onInGameMassageCall(this, p_massageType, p_massageParam);
 			}
 		};
 		this.starPatternManager.KInitialize();
