@@ -115,11 +115,11 @@ public class CharacterSelectGUIManager : MonoBehaviour
         
         foreach (var character in characterGameObjects)
         {
-            character.GetComponent<UITexture>().mainTexture = (Texture)Resources.Load<Texture2D>("PlayerSprites/" + character.gameObject.name);
-            character.transform.FindChild("Acessory").GetComponent<UITexture>().mainTexture = (Texture)Resources.Load<Texture2D>("PlayerSprites/" + character.gameObject.name + "-Acessory");
-            character.transform.FindChild("Outfit").GetComponent<UITexture>().mainTexture = (Texture)Resources.Load<Texture2D>("PlayerSprites/" + character.gameObject.name + "-Outfit");
-            character.transform.FindChild("Weapon1").GetComponent<UITexture>().mainTexture = (Texture)Resources.Load<Texture2D>("PlayerSprites/" + character.gameObject.name + "-Weapon1");
-            character.transform.FindChild("Weapon2").GetComponent<UITexture>().mainTexture = (Texture)Resources.Load<Texture2D>("PlayerSprites/" + character.gameObject.name + "-Weapon2");
+            character.GetComponent<UITexture>().mainTexture = Resources.Load<Texture2D>("PlayerSprites/" + character.gameObject.name);
+            character.transform.FindChild("Acessory").GetComponent<UITexture>().mainTexture = Resources.Load<Texture2D>("PlayerSprites/" + character.gameObject.name + "-Acessory");
+            character.transform.FindChild("Outfit").GetComponent<UITexture>().mainTexture = Resources.Load<Texture2D>("PlayerSprites/" + character.gameObject.name + "-Outfit");
+            character.transform.FindChild("Weapon1").GetComponent<UITexture>().mainTexture = Resources.Load<Texture2D>("PlayerSprites/" + character.gameObject.name + "-Weapon1");
+            character.transform.FindChild("Weapon2").GetComponent<UITexture>().mainTexture = Resources.Load<Texture2D>("PlayerSprites/" + character.gameObject.name + "-Weapon2");
         }
 	}
 
