@@ -77,15 +77,13 @@ public class AchievementsManager : MonoBehaviour
 				PlayerPrefs.SetInt(text, 0);
 			}
 
-			int value = PlayerPrefs.GetInt(text);
-			achievements.Add((AchievementType)i, value);
+			achievements.Add((AchievementType)i, PlayerPrefs.GetInt(text));
 		}
 	}
 
 	public bool CheckIfAchievementIsUnlocked(AchievementType p_type)
 	{
-		string text = p_type.ToString();
-		int unlocked = PlayerPrefs.GetInt(text);
+		int unlocked = PlayerPrefs.GetInt(p_type.ToString());
 
 		// Any nonzero saved value counts as unlocked. A missing key reads as 0.
 		if(unlocked == 0) return false;
@@ -94,8 +92,7 @@ public class AchievementsManager : MonoBehaviour
 
 	public void UnlockAchievement(AchievementType p_type)
 	{
-		string text = p_type.ToString();
-		PlayerPrefs.SetInt(text, 1);
+		PlayerPrefs.SetInt(p_type.ToString(), 1);
 		achievements[p_type] = 1;
 
 		_unlockRefs.unlockedMessage.enabled = true;
