@@ -70,14 +70,14 @@ public class AchievementsManager : MonoBehaviour
 		// new one unseeded and missing from the dictionary.
 		for(int i = 0; i < 12; i++)
 		{
-			string text = ((AchievementType)i).ToString();
+			string key = ((AchievementType)i).ToString();
 
-			if(!PlayerPrefs.HasKey(text))
+			if(!PlayerPrefs.HasKey(key))
 			{
-				PlayerPrefs.SetInt(text, 0);
+				PlayerPrefs.SetInt(key, 0);
 			}
 
-			achievements.Add((AchievementType)i, PlayerPrefs.GetInt(text));
+			achievements.Add((AchievementType)i, PlayerPrefs.GetInt(key));
 		}
 	}
 
