@@ -231,7 +231,7 @@ public class EnemySelectManager : MonoBehaviour
     /// Moves one row up or down, wrapping between row 1 and row 6. For example, going up from row 1
     /// gives 0 + 6 = 6. It then restores the enemy remembered for the new row.
     /// </summary>
-    void SetScroolView(bool p_isUp)
+    void SetScrollView(bool p_isUp)
     {
         if(p_isUp)
         {
@@ -417,7 +417,7 @@ public class EnemySelectManager : MonoBehaviour
             scrollViews[_activeScrollView-1].clipOffset = new Vector2(scrollViews[_activeScrollView-1].clipOffset.x, scrollViews[_activeScrollView-1].clipOffset.y);
             scrollViews[_activeScrollView-1].transform.localPosition = new Vector3(scrollViews[_activeScrollView-1].clipOffset.x*-1,scrollViews[_activeScrollView-1].transform.localPosition.y,0);
         }
-        // The row is re-derived because SetScroolView may have changed enemyIndex.
+        // The row is re-derived because SetScrollView may have changed enemyIndex.
         _activeScrollView = int.Parse(enemyButtons[MenusSceneManager.enemyIndex-1].gameObject.name.Remove(1));
         _swipeType = EasyTouch.SwipeType.None;
     }
@@ -436,7 +436,7 @@ public class EnemySelectManager : MonoBehaviour
             _isTweenActive = true;
             if(!p_isSide)
             {
-                SetScroolView(p_isUp);
+                SetScrollView(p_isUp);
             }
             _masterScrollTween = KTween.Vector3To(mainPanel.clipOffset, new Vector3(mainPanel.clipOffset.x, scrollViews[_activeScrollView-1].transform.localPosition.y,0), 0.75f, KTweenEase.CUBIC_OUT, delegate(Vector3 p_vector)
                                                  {
