@@ -219,7 +219,7 @@ public class EnemyInfo : MonoBehaviour
 		{
 			// Position within a group of three: 7 % 3 = 1, 8 % 3 = 2, 9 % 3 = 0 which becomes 3. A
 			// negative index gives a negative remainder that is not remapped.
-			int l_tier = (int)(p_enemyIndex%3);
+			int l_tier = p_enemyIndex%3;
 			
 			if(l_tier == 0)
 			{
