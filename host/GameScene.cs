@@ -286,12 +286,12 @@ public static class GameScene
 		messages.offsetBetweenMassages = 60;
 		messages.type2BeginColor = messages.type2EndColor = Rgba(1, 1, 1, 0);
 		messages.type2MidColor = white;
-		InGameMassage massage = B.Add<InGameMassage>("InGameMessage");
-		massage.type1TopTexture = B.Add<UITexture>("messageTop", massage.transform, 0, 20);
-		massage.type1BottomTexture = B.Add<UITexture>("messageBottom", massage.transform, 0, -20);
-		massage.type2Texture = B.Add<UITexture>("message", massage.transform);
-		massage.alphaTimerDuration = 1;
-		messages.massagePrefab = B.Prefab(massage.gameObject);
+		InGameMassage inGameMessage = B.Add<InGameMassage>("InGameMessage");
+		inGameMessage.type1TopTexture = B.Add<UITexture>("messageTop", inGameMessage.transform, 0, 20);
+		inGameMessage.type1BottomTexture = B.Add<UITexture>("messageBottom", inGameMessage.transform, 0, -20);
+		inGameMessage.type2Texture = B.Add<UITexture>("message", inGameMessage.transform);
+		inGameMessage.alphaTimerDuration = 1;
+		messages.massagePrefab = B.Prefab(inGameMessage.gameObject);
 
 		GUITutorialManager tutorial = gui.tutorialManager = Part<GUITutorialManager>(p_ui);
 		tutorial.tutorialPanel = B.Go("tutorialPanel", p_ui);
