@@ -41,7 +41,7 @@ public static class Build
 	{
 		GameObject go = Go("Blocker", panel);
 		go.layer = 5;
-		Tappable(go, 960, 640);
+		Tappable(go, Screen.width, Screen.height);
 	}
 
 	/// <summary>
