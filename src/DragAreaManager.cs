@@ -40,7 +40,7 @@ public class DragAreaManager : MonoBehaviour
 	{
 		Vector3 touchPos = gesture.GetTouchToWordlPoint(0.0f);
 		// Aqui é onde eu defino o delta
-		_deltaPosition = touchPos - Pattern.__gamb;
+		_deltaPosition = touchPos - Pattern.basePosition;
 		_swipeType = _previousSwipeType = gesture.swipe;
 	}
 	
@@ -79,7 +79,7 @@ public class DragAreaManager : MonoBehaviour
 			{
 				// On an axis change, the offset is recomputed so the pattern does not jump by the
 				// previous axis's travel.
-				_deltaPosition = touchPos - Pattern.__gamb;
+				_deltaPosition = touchPos - Pattern.basePosition;
 				movePos = touchPos - _deltaPosition;
 			}
 			else 

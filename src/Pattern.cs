@@ -59,13 +59,13 @@ public class Pattern : MonoBehaviour
 		patternStarsList.Add (p_star);
 		p_star.transform.parent = patternBaseTransform;
 		// Static copy of the base position, overwritten by every pattern each frame.
-		__gamb = patternBaseTransform.position;
+		basePosition = patternBaseTransform.position;
 	}
 
-	public static Vector3 __gamb;
+	public static Vector3 basePosition;
 	public void Update()
 	{
-		__gamb = patternBaseTransform.position;
+		basePosition = patternBaseTransform.position;
 	}
 
 	public void ClearStarsList(int p_side)

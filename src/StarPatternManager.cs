@@ -30,9 +30,9 @@ public class StarPatternManager : MonoBehaviour {
 
     /// <summary>
     /// Static copy of baseTransform's position, refreshed on every add and every frame. Nothing
-    /// reads it: drags anchor on the dragged pattern's own base, Pattern.__gamb.
+    /// reads it: drags anchor on the dragged pattern's own base, Pattern.basePosition.
     /// </summary>
-    public static Vector3 __gamb;
+    public static Vector3 basePosition;
 
     public int activeIndex;
 
@@ -43,7 +43,7 @@ public class StarPatternManager : MonoBehaviour {
 
     public void AddStarToList(Star p_star) {
         starsList.Add(p_star);
-        __gamb = baseTransform.position;
+        basePosition = baseTransform.position;
     }
 
     /// <summary>
@@ -97,7 +97,7 @@ public class StarPatternManager : MonoBehaviour {
     }
 
     public void Update() {
-        __gamb = baseTransform.position;
+        basePosition = baseTransform.position;
     }
 
     //Pattern Stuff

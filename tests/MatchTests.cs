@@ -468,7 +468,7 @@ public class MatchTests
 		}
 		// Each change of axis re-anchors on the shape's own base, so only its first step is lost;
 		// anchoring on the manager's fixed base would send x back to 0 on the second change.
-		dynamic at = p.Get("Pattern", "__gamb");
+		dynamic at = p.Get("Pattern", "basePosition");
 		Assert.Equal(1.8f, (float)at.x, 3);
 		Assert.Equal(0.8f, (float)at.y, 3);
 	}
