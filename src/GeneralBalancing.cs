@@ -55,8 +55,8 @@ public class GeneralBalancing : MonoBehaviour {
     /// <summary>
     /// Every 60 seconds in endurance mode, 0.3 is added to the speed multiplier.
     /// </summary>
-    public static float EnduranceTimeBetweenMultiplierAddiction = 60f;  // time between points multiplier // 30f -> 60f
-    public static float EnduranceMultiplierAddiction = 0.3f;    // multiplier addition for speed manager
+    public static float EnduranceTimeBetweenMultiplierAdditions = 60f;  // time between points multiplier // 30f -> 60f
+    public static float EnduranceMultiplierAddition = 0.3f;    // multiplier addition for speed manager
 
     public static int EndurancePointsPerStar = 50;  // points for star
     public static int EndurancePointsPerBonusPointsStar = 500;  // points for bonus-points star

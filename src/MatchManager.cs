@@ -101,8 +101,8 @@ public class MatchManager : MonoBehaviour
 		if (MenusSceneManager.matchType == MatchType.ARCADE) {
 			_timerFullTime = GeneralBalancing.ArcadeFullTime;
 		} else {
-			_enduranceMultiplierAddition = GeneralBalancing.EnduranceMultiplierAddiction;
-			_enduranceTimeBetweenMultiplierAdditions = GeneralBalancing.EnduranceTimeBetweenMultiplierAddiction;
+			_enduranceMultiplierAddition = GeneralBalancing.EnduranceMultiplierAddition;
+			_enduranceTimeBetweenMultiplierAdditions = GeneralBalancing.EnduranceTimeBetweenMultiplierAdditions;
 			_timerFullTime = GeneralBalancing.EnduranceFullTime;
 		}
 
