@@ -10,7 +10,7 @@ public class MenusSceneManager : KScene<MenusSceneManager.State>
 	public static int											stageIndex			= 1;
 	public static bool											willShowLevelUpMassage;
 	
-	// Estados disponÃ­veis
+	// Estados disponíveis
 	public enum State
 	{
 		TITLE_SCREEN = 0,

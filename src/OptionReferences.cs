@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class OptionReferences : MonoBehaviour {
 
-	// VariÃ¡veis PÃºblicas
+	// Variáveis Públicas
 	public	CustomButton	likeButton;
 	public	CustomButton	siteButton;
 }
