@@ -52,7 +52,7 @@ public class CharacterSelectState : KState<MenusSceneManager.State>
 
 		};
 		
-		// Survival missions go on to enemy selection; any other match type loads scene index 1
+		// Arcade matches go on to enemy selection; any other match type loads scene index 1
 		// directly.
 		characterSelectManager.onSelectClicked += delegate(CharacterSelectManager obj)
 		{
